@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerLevelStart : MonoBehaviour
+{
+    public PlayerStartPoint startPoint;
+    public bool isSitting;
+}
