@@ -118,7 +118,7 @@ public class MusicManager : MonoBehaviour
         return m_CurrentVolume;
     }
     
-    private void SetSoundSettingsOnSource(AudioSource source, Sound sound)
+    public static void SetSoundSettingsOnSource(AudioSource source, Sound sound)
     {
         source.clip = sound.clip;
 

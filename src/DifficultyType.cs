@@ -1,0 +1,7 @@
+public enum DifficultyType
+{
+    Easy,
+    Normal,
+    Hard,
+    Extreme
+}

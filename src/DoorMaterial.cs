@@ -1,0 +1,5 @@
+public enum DoorMaterial
+{
+    Wood,
+    Metal
+}

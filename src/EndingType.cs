@@ -1,0 +1,8 @@
+public enum EndingType
+{
+    Bad,
+    Minimum,
+    Medium,
+    Good,
+    Bonus
+}

@@ -1,0 +1,7 @@
+public enum EnemyKind
+{
+    Test,
+    Park,
+    Building,
+    Tent
+}

@@ -1,0 +1,5 @@
+public enum HidingPose
+{
+    Standing,
+    Lying
+}

@@ -1,0 +1,5 @@
+public class Hint
+{
+    public bool isDone;
+    public HintInfo hintInfo;
+}

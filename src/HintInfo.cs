@@ -1,0 +1,6 @@
+[System.Serializable]
+public class HintInfo
+{
+    public string hintId;
+    public string phrase;
+}

@@ -1,0 +1,4 @@
+public interface ILockable
+{
+    void Unlock();
+}

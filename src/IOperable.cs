@@ -1,0 +1,4 @@
+public interface IOperable
+{
+    void Operate();
+}

@@ -1,0 +1,11 @@
+using System;
+
+public class ItemEventArgs : EventArgs
+{
+    public InventoryCell Item { get; }
+
+    public ItemEventArgs(InventoryCell item)
+    {
+        Item = item;
+    }
+}

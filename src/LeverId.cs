@@ -1,0 +1,6 @@
+public enum LeverId
+{
+    FerrisWheelFirst,
+    FerrisWheelSecond,
+    FerrisWheelThird
+}

@@ -1,0 +1,9 @@
+public enum LocationType
+{
+    Default,
+    Park,
+    Building,
+    Basement,
+    Labyrinth,
+    Tent
+}

@@ -1,0 +1,5 @@
+public class MessageInfo
+{
+    public string Message;
+    public float Duration;
+}

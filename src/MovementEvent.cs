@@ -1,0 +1,5 @@
+public class MovementEvent
+{
+    public float deltaX;
+    public float deltaZ;
+}

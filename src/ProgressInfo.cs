@@ -1,0 +1,5 @@
+public class ProgressInfo
+{
+    public bool[] UsedList;
+    public bool Taken;
+}

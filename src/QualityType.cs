@@ -1,0 +1,7 @@
+public enum QualityType
+{
+    Low,
+    Medium,
+    High,
+    Ultra
+}

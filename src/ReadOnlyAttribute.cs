@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Attributes
+{
+    public class ReadOnlyAttribute : PropertyAttribute
+    {
+    }
+}

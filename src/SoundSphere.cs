@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SoundSphere : MonoBehaviour
+{
+    public float sphereRadius;
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(Folder);
+        GameSettings.Instance.Difficulty = DifficultyType.Normal;
+        GameWorld.Boot(Folder);
+        Engine.Run(1f);
+    }
+
+    public virtual void Dispose()
+    {
+        var errors = Engine.Errors.ToList();
+        Engine.Reset();
+        Directory.Delete(Folder, true);
+        Assert.Empty(errors);
+    }
+
+    protected static GameManager Game => GameManager.Instance;
+    protected static Player Player => Game.Player.GetPlayer();
+    protected static PlayerProgress Progress => ProgressManager.Instance.PlayerInfo;
+
+    protected static void Click(string name)
+    {
+        var button = GameObject.Find(name).GetComponent<Button>();
+        button.OnPointerClick(new PointerEventData(null));
+        Engine.Step();
+    }
+
+    protected static void Press(string button)
+    {
+        Input.PressButton(button);
+        Engine.Step();
+    }
+
+    protected static string Message => GameObject.Find("EventMessage").GetComponent<Text>().text;
+
+    protected static void StartNewGame(string difficulty = "Normal")
+    {
+        Click("NewGame");
+        Click(difficulty);
+        Engine.Run(GameSettings.Instance.TimeShowLoading + 4f);
+    }
+}
