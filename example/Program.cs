@@ -22,6 +22,7 @@ while ((line = Console.ReadLine()) != null)
     switch (parts[0])
     {
         case "click":
+            Engine.Step();
             var button = GameObject.Find(parts[1])?.GetComponent<Button>();
             if (button == null) Console.WriteLine($"no button {parts[1]}");
             else button.OnPointerClick(new PointerEventData(null));

@@ -59,8 +59,8 @@ public class HUD : MonoBehaviour
 
         GameManager.Instance.Inventory.ItemAdded += (_, args) =>
         {
-            EventManager.Instance.SendEvent(EventNames.Player.TAKE_ITEM, args.Item);
             UpdateCells();
+            EventManager.Instance.SendEvent(EventNames.Player.TAKE_ITEM, args.Item);
         };
         GameManager.Instance.Inventory.ItemRemoved += (_, __) => UpdateCells();
 

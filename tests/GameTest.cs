@@ -34,6 +34,7 @@ public abstract class GameTest : IDisposable
 
     protected static void Click(string name)
     {
+        Engine.Step();
         var button = GameObject.Find(name).GetComponent<Button>();
         button.OnPointerClick(new PointerEventData(null));
         Engine.Step();

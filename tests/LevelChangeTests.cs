@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class LevelChangeTests : GameTest
+{
+    public LevelChangeTests()
+    {
+        TestScenes.Register();
+        StartNewGame();
+    }
+
+    public static void WalkIntoPark()
+    {
+        GameManager.Instance.Inventory.AddItem(new InventoryCell(GameWorld.Item("KeyChildRoom")));
+        Engine.Run(0.5f);
+        EventManager.Instance.SendEvent(EventNames.Game.SKIP);
+        Engine.Run(0.5f);
+        TestScenes.StandBefore(GameObject.Find("BedroomDoor").transform.position);
+        TestScenes.DropOnScreenCenter("KeyChildRoom");
+        Press("Interact");
+        Engine.Run(5f);
+    }
+
+    [Fact]
+    public void J4_CutsceneDoorTakesBedroomToPark()
+    {
+        TestScenes.StandBefore(GameObject.Find("BedroomDoor").transform.position);
+        Press("Interact");
+        Assert.Equal("The door is locked", Message);
+        Assert.Equal(LevelInfo.Bedroom, Game.Level.CurrentLevel.Level);
+
+        WalkIntoPark();
+
+        Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);
+        Assert.Equal("Park", SceneManager.GetActiveScene().name);
+        Assert.True(Player.IsActive);
+        Assert.Null(GameObject.Find("Room"));
+        Assert.True(Progress.TrainingOff);
+    }
+
+    [Fact]
+    public void J4_InteractAtUnlockedDoorLoadsItsLevelAtItsPoint()
+    {
+        WalkIntoPark();
+        TestScenes.StandBefore(GameObject.Find("LevelDoor").transform.position);
+        Engine.Step();
+
+        Press("Interact");
+        Engine.Run(GameSettings.Instance.TimeShowLoading + 1f);
+
+        Assert.Equal(LevelInfo.Building, Game.Level.CurrentLevel.Level);
+        Assert.Equal("Building", SceneManager.GetActiveScene().name);
+        Assert.False(SceneManager.GetSceneByName("Park").IsValid());
+        var start = GameObject.Find("Start" + PlayerStartPoint.Building).transform.position;
+        Assert.True(Vector3.Distance(start, Player.transform.position) < 0.1f);
+        Assert.True(Player.IsActive);
+    }
+
+    [Fact]
+    public void J4_LockedDoorOffersNoLevelChange()
+    {
+        WalkIntoPark();
+        GameObject.Find("LevelDoor").GetComponent<ChangeLevelDoor>().Locked = true;
+        TestScenes.StandBefore(GameObject.Find("LevelDoor").transform.position);
+        Engine.Step();
+
+        Press("Interact");
+        Engine.Run(GameSettings.Instance.TimeShowLoading + 1f);
+
+        Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);
+    }
+}

@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using static GameWorld;
+
+/// <summary>Small level scenes for the tests, built the way GameWorld builds the bedroom.</summary>
+public static class TestScenes
+{
+    public static void Register()
+    {
+        SceneManager.Register("Park", () => Level(PlayerStartPoint.Park, PlayerStartPoint.SaveAutomatPark, LevelInfo.Building, PlayerStartPoint.Building));
+        SceneManager.Register("Building", () => Level(PlayerStartPoint.Building, PlayerStartPoint.SaveAutomatBuilding, LevelInfo.Park, PlayerStartPoint.ParkFromBuilding));
+    }
+
+    static void Level(PlayerStartPoint entry, PlayerStartPoint save, LevelInfo next, PlayerStartPoint nextPoint)
+    {
+        Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200)).tag = "Concrete";
+        StartPoint(entry, new Vector3(20, 0.01f, 0));
+        StartPoint(save, new Vector3(30, 0.01f, 0));
+        StartPoint(PlayerStartPoint.ParkFromBuilding, new Vector3(25, 0.01f, 0));
+        for (int i = 0; i < 4; i++)
+        {
+            var point = Obj("PatrolPoint" + i);
+            point.tag = "PatrolPoint";
+            point.transform.position = new Vector3(40 + i * 10, 0, 40);
+        }
+
+        var door = Box("LevelDoor", new Vector3(20, 1.3f, 3), new Vector3(1, 1, 0.2f)).gameObject.AddComponent<ChangeLevelDoor>();
+        door.nextLevel = next;
+        door.playerStartPoint = nextPoint;
+        Box("SaveAutomat", new Vector3(30, 1.3f, 3), new Vector3(1, 1, 0.2f)).gameObject.AddComponent<SaveAutomat>().SavePoint = save;
+    }
+
+    /// <summary>Puts the player on the floor a distance in front of a point at eye height, looking at it.</summary>
+    public static void StandBefore(Vector3 point, float distance = 1f)
+    {
+        var player = GameManager.Instance.Player.GetPlayer();
+        player.transform.position = new Vector3(point.x, 0.01f, point.z - distance);
+        player.transform.eulerAngles = Vector3.zero;
+        player.GetComponentInChildren<Camera>().transform.localEulerAngles = Vector3.zero;
+    }
+
+    /// <summary>Drags the inventory cell that holds the item and drops it on what the screen centre shows.</summary>
+    public static void DropOnScreenCenter(string item)
+    {
+        Input.mousePosition = new Vector3(960, 540, 0);
+        var cell = Object.FindObjectsOfType<ItemDragAndDropHandler>().First(c => c.InventoryItem?.name == item);
+        var drag = new PointerEventData(null) { position = new Vector2(960, 540), dragging = true };
+        cell.OnBeginDrag(drag);
+        cell.OnDrag(drag);
+        cell.OnEndDrag(drag);
+        Engine.Step();
+    }
+}
