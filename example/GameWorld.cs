@@ -150,7 +150,10 @@ public static class GameWorld
         controller.center = new Vector3(0, 0.77f, 0.08f);
         player.AddComponent<Animator>();
         player.AddComponent<Player>();
-        player.AddComponent<AnimatorSpeedController>();
+        var animatorSpeed = player.AddComponent<AnimatorSpeedController>();
+        animatorSpeed.animatorSpeedMin = 0.5f;
+        animatorSpeed.deltaAnimatorMax = 0.5f;
+        animatorSpeed.deltaSpeedMax = 4f;
         player.AddComponent<WalkKeyboard>();
         player.AddComponent<LookMouse>();
         player.AddComponent<ActionsKeyboard>();

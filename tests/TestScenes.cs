@@ -32,13 +32,15 @@ public static class TestScenes
         Box("SaveAutomat", new Vector3(30, 1.3f, 3), new Vector3(1, 1, 0.2f)).gameObject.AddComponent<SaveAutomat>().SavePoint = save;
     }
 
-    /// <summary>Puts the player on the floor a distance in front of a point at eye height, looking at it.</summary>
+    /// <summary>Puts the player on the floor a distance in front of a point, looking at it.</summary>
     public static void StandBefore(Vector3 point, float distance = 1f)
     {
         var player = GameManager.Instance.Player.GetPlayer();
         player.transform.position = new Vector3(point.x, 0.01f, point.z - distance);
         player.transform.eulerAngles = Vector3.zero;
-        player.GetComponentInChildren<Camera>().transform.localEulerAngles = Vector3.zero;
+        var camera = player.GetComponentInChildren<Camera>().transform;
+        var look = point - camera.position;
+        camera.localEulerAngles = new Vector3(Mathf.Atan(-look.y / look.z) * Mathf.Rad2Deg, 0, 0);
     }
 
     /// <summary>Drags the inventory cell that holds the item and drops it on what the screen centre shows.</summary>
