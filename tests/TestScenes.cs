@@ -19,18 +19,26 @@ public static class TestScenes
         StartPoint(entry, new Vector3(20, 0.01f, 0));
         StartPoint(save, new Vector3(30, 0.01f, 0));
         StartPoint(PlayerStartPoint.ParkFromBuilding, new Vector3(25, 0.01f, 0));
-        for (int i = 0; i < 4; i++)
-        {
-            var point = Obj("PatrolPoint" + i);
-            point.tag = "PatrolPoint";
-            point.transform.position = new Vector3(40 + i * 10, 0, 40);
-        }
+        AddPatrolPoints(new Vector3(40, 0, 40), 10);
 
         var door = Box("LevelDoor", new Vector3(20, 1.3f, 3), new Vector3(1, 1, 0.2f)).gameObject.AddComponent<ChangeLevelDoor>();
         door.nextLevel = next;
         door.playerStartPoint = nextPoint;
         Box("SaveAutomat", new Vector3(30, 1.3f, 3), new Vector3(1, 1, 0.2f)).gameObject.AddComponent<SaveAutomat>().SavePoint = save;
     }
+
+    public static void AddPatrolPoints(Vector3 first, float step, int count = 4)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            var point = Obj("PatrolPoint" + i);
+            point.tag = "PatrolPoint";
+            point.transform.position = first + new Vector3(i * step, 0, 0);
+        }
+    }
+
+    public static T Place<T>(string name, Vector3 position) where T : Component =>
+        Box(name, position, new Vector3(1, 1, 0.2f)).gameObject.AddComponent<T>();
 
     /// <summary>Puts the player on the floor a distance in front of a point, looking at it.</summary>
     public static void StandBefore(Vector3 point, float distance = 1f)
