@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Lean.Localization;
 using UnityEngine;
 using UnityEngine.AI;
@@ -168,6 +169,7 @@ public static class GameWorld
         steps.tag = "PlayerSound";
         var footsteps = player.AddComponent<Footsteps>();
         footsteps.footstepsSource = steps.gameObject;
+        SetClips(footsteps, "clipsConcrete", "clipsMud", "clipsMetal", "clipsWood", "clipsTrash", "сlipsSitFoot", "сlipsSitHand", "сlipsVentilationHand", "сlipsVentilationFoot");
         var heartbeat = player.AddComponent<HearbeatControl>();
         heartbeat.audioSource = Add<AudioSource>("Heartbeat", player.transform);
         heartbeat.audioSource.clip = Clip("Heartbeat", 0.3f);
@@ -202,7 +204,15 @@ public static class GameWorld
         steps.tag = "EnemyFootsteps";
         var footsteps = clown.AddComponent<ClownFootsteps>();
         footsteps.footstepsSource = steps.gameObject;
+        SetClips(footsteps, "clipsConcrete", "clipsMud", "clipsMetal", "clipsWood", "clipsTrash");
         return clown;
+    }
+
+    /// <summary>Fills private serialized clip arrays, as Unity does from the prefab asset.</summary>
+    public static void SetClips(Component component, params string[] fields)
+    {
+        foreach (var field in fields)
+            component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, new[] { Clip(field, 0.4f) });
     }
 
     static void BuildHud()

@@ -51,6 +51,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
+            builders.Clear();
             pending.Clear();
             sceneLoaded = null;
         }
