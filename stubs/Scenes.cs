@@ -85,7 +85,7 @@ namespace UnityEngine.SceneManagement
             if (data != null && Engine.scenes.Remove(data))
             {
                 data.loaded = false;
-                foreach (var root in scene.GetRootGameObjects()) Object.Destroy(root);
+                foreach (var root in scene.GetRootGameObjects()) Engine.DestroyNow(root);
                 if (Engine.activeScene == data) Engine.activeScene = Engine.scenes.FirstOrDefault();
             }
             return new AsyncOperation { isDone = true };

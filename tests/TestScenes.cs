@@ -13,6 +13,23 @@ public static class TestScenes
         SceneManager.Register("Building", () => Level(PlayerStartPoint.Building, PlayerStartPoint.SaveAutomatBuilding, LevelInfo.Park, PlayerStartPoint.ParkFromBuilding));
     }
 
+    public static void RegisterEndings()
+    {
+        Ending(LevelInfo.EndBad, EndingType.Bad);
+        Ending(LevelInfo.EndMedium, EndingType.Medium);
+        Ending(LevelInfo.EndGood, EndingType.Good);
+        Ending(LevelInfo.EndEasyAfterGhost, EndingType.Minimum);
+        Ending(LevelInfo.EndBonusJack, EndingType.Bonus);
+    }
+
+    static void Ending(LevelInfo level, EndingType type) => SceneManager.Register(level.ToString(), () =>
+    {
+        var scene = Add<FinalScene>("Final" + level);
+        scene.type = type;
+        scene.director = Director("Director" + level, 2);
+        scene.skip = Button("Skip" + level, scene.transform);
+    });
+
     static void Level(PlayerStartPoint entry, PlayerStartPoint save, LevelInfo next, PlayerStartPoint nextPoint)
     {
         Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200)).tag = "Concrete";
