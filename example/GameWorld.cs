@@ -163,7 +163,7 @@ public static class GameWorld
         camera.transform.localPosition = new Vector3(0, 1.3f, 0.1f);
         camera.gameObject.AddComponent<AudioListener>();
         Add<Light>("Flashlight", camera.transform).enabled = false;
-        Add<SkinnedMeshRenderer>("Body", player.transform);
+        Add<SkinnedMeshRenderer>("Body", player.transform).tag = "PlayerSkin";
         Add<SoundSphere>("SoundSphere", player.transform);
         var steps = Add<AudioSource>("Footsteps", player.transform);
         steps.tag = "PlayerSound";
