@@ -53,18 +53,18 @@ namespace UnityEngine
             Time.deltaTime = frame * Time.timeScale;
             Time.time += Time.deltaTime;
             SceneManagement.SceneManager.ProcessLoads();
+            foreach (var b in Live<MonoBehaviour>().Where(b => !b.started).ToList())
+            {
+                if (!b.isActiveAndEnabled || b.started) continue;
+                b.started = true;
+                Send(b, "Start");
+            }
             fixedAccumulator += Time.deltaTime;
             while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Resume(c => c.wait is WaitForFixedUpdate);
                 Physics.FixedStep(Time.fixedDeltaTime);
-            }
-            foreach (var b in Live<MonoBehaviour>().Where(b => !b.started).ToList())
-            {
-                if (!b.isActiveAndEnabled || b.started) continue;
-                b.started = true;
-                Send(b, "Start");
             }
             foreach (var b in Live<MonoBehaviour>().Where(b => b.started).ToList())
                 if (b.isActiveAndEnabled) Send(b, "Update");
