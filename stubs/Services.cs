@@ -1,6 +1,6 @@
 // Stand-ins for the outside packages the scripts name: Unity Analytics (records each event and answers Ok,
-// no analytics server), Lean Localization (reads phrase files "Name = Text", one per language) and the
-// Graphy namespace that CameraBedroom.cs imports but does not use.
+// no analytics server), Lean Localization (reads phrase files "Name = Text", one per language, and the
+// English one for a language that has no file) and namespace that CameraBedroom.cs imports but does not use.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,13 +48,13 @@ namespace Lean.Localization
 
         public static string GetTranslationText(string name, string fallback = null)
         {
-            phrases ??= Read(Path.Combine(PhrasesFolder, currentLanguage + ".txt"));
+            phrases ??= Read(Path.Combine(PhrasesFolder, currentLanguage + ".txt")) ?? Read(Path.Combine(PhrasesFolder, "English.txt")) ?? new Dictionary<string, string>();
             return name != null && phrases.TryGetValue(name, out var text) ? text : fallback;
         }
 
         static Dictionary<string, string> Read(string file) =>
             !File.Exists(file)
-                ? new Dictionary<string, string>()
+                ? null
                 : File.ReadAllLines(file).Where(l => l.Contains(" = "))
                     .Select(l => l.Split(" = ", 2))
                     .ToDictionary(p => p[0].Trim(), p => p[1].Replace("\\n", "\n"));
