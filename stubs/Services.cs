@@ -1,6 +1,6 @@
 // Stand-ins for the outside packages the scripts name: Unity Analytics (records each event and answers Ok,
 // no analytics server), Lean Localization (reads phrase files "Name = Text", one per language, and the
-// English one for a language that has no file) and namespace that CameraBedroom.cs imports but does not use.
+// English one for a language that has no file) and the Graphy namespace that CameraBedroom.cs imports.
 using System;
 using System.Collections.Generic;
 using System.IO;
