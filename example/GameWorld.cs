@@ -38,8 +38,6 @@ public static class GameWorld
         Engine.Reset();
         Application.persistentDataPath = dataFolder;
         Application.dataPath = dataFolder;
-        GeneralProgressManager.LoadProgress((GeneralProgressManager)Activator.CreateInstance(typeof(GeneralProgressManager), true));
-        ProgressManager.Instance.NewGame();
         SceneManager.Register("Start", BuildStart);
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Bedroom", BuildBedroom);
@@ -86,7 +84,7 @@ public static class GameWorld
     public static AudioClip Clip(string name, float seconds = 1f) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 
     static Sound[] MakeSounds(params string[] names) =>
-        names.Select(n => new Sound { name = n, clip = Clip(n, n == "Menu" || n == "Park" ? 60f : 1f), loop = Tracks.Contains(n) }).ToArray();
+        names.Select(n => new Sound { name = n, clip = Clip(n, n == "Menu" || n == "Park" ? 60f : 1f), loop = Tracks.Contains(n), spatialBlend = AudioNames.Contains(n) ? 1f : 0f }).ToArray();
 
     public static ItemData Item(string name) => GameManager.Instance.Inventory.allInventory.Single(i => i.name == name);
 

@@ -38,7 +38,7 @@ public class AudioTests : GameTest
         Game.Audio.Play("DoorLocked", target);
         var source = target.GetComponent<AudioSource>();
         Assert.True(source.isPlaying);
-        Assert.Equal("DoorLocked", source.clip.name);
+        Assert.Equal(("DoorLocked", 1f), (source.clip.name, source.spatialBlend));
         Engine.Run(1.2f);
         Assert.Null(target.GetComponent<AudioSource>());
 

@@ -24,6 +24,8 @@ public class BootTests : GameTest
     {
         GeneralProgressManager.Instance.AddJack("Jack1");
         GeneralProgressManager.Instance.AddCompletedGame(DifficultyType.Hard);
+        ForgetGeneralProgress();
+        Assert.False(GeneralProgressManager.Instance.HasJack("Jack1"));
 
         GameWorld.Boot(Folder);
         Engine.Run(1f);

@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(Folder);
         GameSettings.Instance.Difficulty = DifficultyType.Normal;
+        ProgressManager.Instance.NewGame();
+        ForgetGeneralProgress();
         GameWorld.Boot(Folder);
         Engine.Run(1f);
     }
@@ -27,6 +29,9 @@ public abstract class GameTest : IDisposable
         Directory.Delete(Folder, true);
         Assert.Empty(errors);
     }
+
+    protected static void ForgetGeneralProgress() =>
+        GeneralProgressManager.LoadProgress((GeneralProgressManager)Activator.CreateInstance(typeof(GeneralProgressManager), true));
 
     protected static GameManager Game => GameManager.Instance;
     protected static Player Player => Game.Player.GetPlayer();

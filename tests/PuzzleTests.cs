@@ -166,6 +166,51 @@ public class PuzzleTests : GameTest
         Assert.False(hole.gameObject.activeSelf);
     }
 
+    static Horse MakeHorse()
+    {
+        var horse = Make<Horse>("Horse", "Bottle");
+        horse.gameObject.AddComponent<MeshRenderer>();
+        horse.code = new Material(Shader.Find("Code"));
+        horse.directorHorse = GameWorld.Director("HorseCutscene", 3);
+        horse.cameraHorse = GameWorld.Camera("HorseCamera", null, false);
+        horse.skip = GameWorld.Button("SkipHorse", null);
+        Engine.Step();
+        return horse;
+    }
+
+    static TrainTerminal MakeTerminal()
+    {
+        var terminal = Make<TrainTerminal>("TrainTerminal", "Ticket");
+        terminal.director = GameWorld.Director("TrainCutscene", 3);
+        terminal.skip = GameWorld.Button("SkipTrain", null);
+        terminal.train = GameWorld.Obj("Train");
+        terminal.boards = GameWorld.Obj("Boards");
+        terminal.signalButton = GameWorld.Add<MeshRenderer>("TrainButton").gameObject;
+        terminal.wallTrigger = GameWorld.Box("WallTrigger", Vector3.zero, Vector3.one);
+        terminal.fence = new[] { GameWorld.Obj("Fence") };
+        Engine.Step();
+        return terminal;
+    }
+
+    [Theory]
+    [InlineData("SkipHorse")]
+    [InlineData("SkipTrain")]
+    public void J25_HorseAndTrainSkipsHandControlBack(string skip)
+    {
+        Component cutscene = skip == "SkipHorse" ? MakeHorse() : MakeTerminal();
+        Use(cutscene, skip == "SkipHorse" ? "Bottle" : "Ticket");
+        Engine.Run(1f);
+        Assert.False(Player.IsActive);
+
+        Click(skip);
+        Assert.True(Player.IsActive);
+        Assert.False(Player.IsLockControl);
+        Assert.NotNull(Game.Enemy.GetEnemy());
+        Engine.Run(0.5f);
+        Assert.Null(GameObject.Find(skip));
+        Assert.True(Player.IsActive);
+    }
+
     [Fact]
     public void J11_HorseGivesTheCodeThatOpensTheCodeLock()
     {
@@ -174,13 +219,7 @@ public class PuzzleTests : GameTest
         var codeLock = Place<CodeLock>("CodeLock", new Vector3(-3, 1.3f, 2));
         codeLock.door = door;
         codeLock.signalLamp = GameWorld.Add<MeshRenderer>("Lamp").gameObject;
-        var horse = Make<Horse>("Horse", "Bottle");
-        horse.gameObject.AddComponent<MeshRenderer>();
-        horse.code = new Material(Shader.Find("Code"));
-        horse.directorHorse = GameWorld.Director("HorseCutscene", 3);
-        horse.cameraHorse = GameWorld.Camera("HorseCamera", null, false);
-        horse.skip = GameWorld.Button("SkipHorse", null);
-        Engine.Step();
+        var horse = MakeHorse();
 
         Operate(codeLock);
         Assert.Equal("I need a code to open this", Message);
@@ -207,15 +246,7 @@ public class PuzzleTests : GameTest
     [Fact]
     public void J11_TrainTerminalTakesTheTicketAndLeavesTheBoards()
     {
-        var terminal = Make<TrainTerminal>("TrainTerminal", "Ticket");
-        terminal.director = GameWorld.Director("TrainCutscene", 3);
-        terminal.skip = GameWorld.Button("SkipTrain", null);
-        terminal.train = GameWorld.Obj("Train");
-        terminal.boards = GameWorld.Obj("Boards");
-        terminal.signalButton = GameWorld.Add<MeshRenderer>("TrainButton").gameObject;
-        terminal.wallTrigger = GameWorld.Box("WallTrigger", Vector3.zero, Vector3.one);
-        terminal.fence = new[] { GameWorld.Obj("Fence") };
-        Engine.Step();
+        var terminal = MakeTerminal();
 
         Use(terminal, "Ticket");
         Engine.Run(1f);
