@@ -114,7 +114,7 @@ namespace UnityEngine
             components.OfType<T>().Where(c => !c.destroyed);
 
         internal static IEnumerable<GameObject> ActiveObjects() => gameObjects.Where(g => g.activeInHierarchy);
-        internal static IEnumerable<Component> behaviourOwners() => components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy);
+        internal static IEnumerable<Component> ActiveComponents() => components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy);
 
         internal static SceneData SceneForNewObject()
         {

@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.behaviourOwners().OfType<T>().ToArray();
+            Engine.ActiveComponents().OfType<T>().ToArray();
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }

@@ -17,13 +17,11 @@ namespace UnityEngine.Playables
         public double time;
         public PlayState state { get; private set; }
         public event Action<PlayableDirector> stopped;
-        public event Action<PlayableDirector> played;
 
         public void Play()
         {
             time = 0;
             state = PlayState.Playing;
-            played?.Invoke(this);
         }
 
         public void Stop()

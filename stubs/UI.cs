@@ -15,7 +15,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() => listeners.ToArray().ForEach(l => l());
+        public void Invoke() => Array.ForEach(listeners.ToArray(), l => l());
     }
 
     public class UnityEvent<T0>
@@ -24,11 +24,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg) => Array.ForEach(listeners.ToArray(), l => l(arg));
-    }
-
-    static class ArrayExtensions
-    {
-        public static void ForEach(this UnityAction[] a, Action<UnityAction> f) => Array.ForEach(a, f);
     }
 }
 
