@@ -4,13 +4,6 @@ using static GameWorld;
 
 public class CutsceneTests : GameTest
 {
-    static void Take(string item)
-    {
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(Item(item)));
-        Engine.Run(0.5f);
-        Press("Submit");
-    }
-
     [Fact]
     public void J25_WakeUpSkipHandsControlBackAtOnce()
     {

@@ -17,9 +17,7 @@ public class EndingTests : GameTest
         table.objectToShow.SetActive(false);
         table._director = GameWorld.Director("AlarmCutscene", 9);
         Engine.Step();
-        Game.Inventory.AddItem(new InventoryCell(GameWorld.Item("AlarmClock")));
-        Engine.Run(0.5f);
-        Press("Submit");
+        Take("AlarmClock");
         StandBefore(table.transform.position);
         Engine.Step();
     }

@@ -91,13 +91,6 @@ public class FiveRoomsTests : GameTest
         return five;
     }
 
-    static void Take(string item)
-    {
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(Item(item)));
-        Engine.Run(0.5f);
-        Press("Submit");
-    }
-
     [Fact]
     public void J14_FifthRoomShowsItsGraffitiAndUnlocksTheCorridors()
     {

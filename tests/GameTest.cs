@@ -51,6 +51,13 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    protected static void Take(string item)
+    {
+        GameManager.Instance.Inventory.AddItem(new InventoryCell(GameWorld.Item(item)));
+        Engine.Run(0.5f);
+        Press("Submit");
+    }
+
     protected static string Message => GameObject.Find("EventMessage").GetComponent<Text>().text;
 
     protected static void StartNewGame(string difficulty = "Normal")

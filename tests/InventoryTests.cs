@@ -22,13 +22,6 @@ public class InventoryTests : GameTest
         base.Dispose();
     }
 
-    static void Take(string item)
-    {
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(GameWorld.Item(item)));
-        Engine.Run(0.5f);
-        Press("Submit");
-    }
-
     static string[] Cells() =>
         Object.FindObjectsOfType<ItemDragAndDropHandler>().OrderBy(c => c.name).Select(c => c.InventoryItem?.name).ToArray();
 

@@ -12,10 +12,7 @@ public class LevelChangeTests : GameTest
 
     public static void WalkIntoPark()
     {
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(GameWorld.Item("KeyChildRoom")));
-        Engine.Run(0.5f);
-        EventManager.Instance.SendEvent(EventNames.Game.SKIP);
-        Engine.Run(0.5f);
+        Take("KeyChildRoom");
         TestScenes.StandBefore(GameObject.Find("BedroomDoor").transform.position);
         TestScenes.DropOnScreenCenter("KeyChildRoom");
         Press("Interact");

@@ -24,9 +24,7 @@ public class PuzzleTests : GameTest
 
     static void Use(Component target, string item)
     {
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(GameWorld.Item(item)));
-        Engine.Run(0.5f);
-        Press("Submit");
+        Take(item);
         StandBefore(target.transform.position);
         Engine.Step();
         DropOnScreenCenter(item);
@@ -295,9 +293,7 @@ public class PuzzleTests : GameTest
         Assert.NotNull(door.GetComponent<RequiredAlarmClock>());
         Assert.Null(door.GetComponent<Door>());
 
-        Game.Inventory.AddItem(new InventoryCell(GameWorld.Item("AlarmClock")));
-        Engine.Run(0.5f);
-        Press("Submit");
+        Take("AlarmClock");
         Engine.Run(0.5f);
         Assert.Null(door.GetComponent<RequiredAlarmClock>());
         Assert.False(door.GetComponent<Door>().Locked);

@@ -24,9 +24,7 @@ public class SaveTests : GameTest
     [Fact]
     public void J19_SavingAtAutomatSpendsASaveAndContinueRestoresTheGame()
     {
-        Game.Inventory.AddItem(new InventoryCell(GameWorld.Item("Ticket")));
-        Engine.Run(0.5f);
-        Press("Submit");
+        Take("Ticket");
         Game.Hint.Done("GetTicket");
         Progress.PickedUpBoards = true;
         OpenSaveMenu();
