@@ -83,7 +83,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in gameObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
-            foreach (var so in assets.ToList()) Invoke(so, "OnDisable");
+            foreach (var so in assets.ToList()) Send(so, "OnDisable");
             gameObjects.Clear();
             components.Clear();
             assets.Clear();
@@ -176,7 +176,7 @@ namespace UnityEngine
             return methods[(type, name, args)] = m;
         }
 
-        internal static void Send(Component c, string message, params object[] args)
+        internal static void Send(Object c, string message, params object[] args)
         {
             var m = FindMethod(c.GetType(), message, args.Length);
             if (m == null) return;
@@ -189,12 +189,6 @@ namespace UnityEngine
             {
                 Debug.LogException(ex.InnerException);
             }
-        }
-
-        internal static void Invoke(ScriptableObject so, string message)
-        {
-            try { FindMethod(so.GetType(), message, 0)?.Invoke(so, null); }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
         internal static void SendToObject(GameObject go, string message, object arg)

@@ -198,8 +198,8 @@ namespace UnityEngine
             var so = Activator.CreateInstance<T>();
             so.name = typeof(T).Name;
             Engine.assets.Add(so);
-            Engine.Invoke(so, "Awake");
-            Engine.Invoke(so, "OnEnable");
+            Engine.Send(so, "Awake");
+            Engine.Send(so, "OnEnable");
             return so;
         }
     }

@@ -190,13 +190,15 @@ namespace UnityEngine
                 else rb.transform.position += rb.velocity * dt;
             }
             var all = Colliders().ToList();
+            var boxes = all.ToDictionary(c => c, c => c.Box());
+            var moving = all.Where(c => c is CharacterController || c.attachedRigidbody != null).ToHashSet();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var t in all.Where(c => c.isTrigger))
                 foreach (var o in all)
                 {
                     if (o == t || o.gameObject == t.gameObject || (o.isTrigger && now.Contains((o, t)))) continue;
-                    if (t.attachedRigidbody == null && o.attachedRigidbody == null && !(o is CharacterController)) continue;
-                    if (Collider.Overlap(t.Box(), o.Box())) now.Add((t, o));
+                    if (!moving.Contains(t) && !moving.Contains(o)) continue;
+                    if (Collider.Overlap(boxes[t], boxes[o])) now.Add((t, o));
                 }
             foreach (var (t, o) in now)
             {
