@@ -20,10 +20,7 @@ public class DoorTests : GameTest
     [Fact]
     public void J12_DoorOpensAndClosesForThePlayer()
     {
-        StandBefore(door.transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(door.transform);
         Engine.Run(1f);
         Assert.True(door.IsOpen);
         Assert.Equal(90f, Mathf.Abs(Yaw(door.transform)), 1);
@@ -40,10 +37,7 @@ public class DoorTests : GameTest
     public void J12_LockedDoorSaysSo()
     {
         door.Locked = true;
-        StandBefore(door.transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(door.transform);
         Engine.Run(1f);
 
         Assert.False(door.IsOpen);
@@ -82,10 +76,7 @@ public class DoorTests : GameTest
         last.cutCamera = GameWorld.Camera("LastRoomCamera", null, true);
         last.cutCamera.transform.position = new Vector3(5, 1.3f, 5);
         last.lastScene = GameWorld.Obj("LastScene");
-        StandBefore(last.transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(last.transform);
         Engine.Run(1.6f);
         Assert.False(Player.IsActive);
         Assert.True(firemen.transform.GetChild(0).gameObject.activeSelf);

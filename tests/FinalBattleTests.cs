@@ -45,9 +45,7 @@ public class FinalBattleTests : GameTest
         controller.projector = battle.projector;
         controller.projectorColors = new Color32[] { new Color32(255, 0, 0, 255) };
         holder.SetActive(true);
-        TestScenes.StandBefore(chain.transform.position);
-        Engine.Step();
-        Press("Interact");
+        Operate(chain.transform);
         Engine.Run(0.5f);
         Press("Submit");
     }

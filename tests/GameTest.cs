@@ -58,6 +58,13 @@ public abstract class GameTest : IDisposable
         Press("Submit");
     }
 
+    protected static void Operate(Transform target)
+    {
+        TestScenes.StandBefore(target.position);
+        Engine.Step();
+        Press("Interact");
+    }
+
     protected static string Message => GameObject.Find("EventMessage").GetComponent<Text>().text;
 
     protected static void StartNewGame(string difficulty = "Normal")

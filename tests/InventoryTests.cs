@@ -29,9 +29,7 @@ public class InventoryTests : GameTest
     public void J9_PickedItemJoinsInventoryAndItsViewShowsUntilSkipped()
     {
         var key = GameObject.Find("KeyChildRoom");
-        TestScenes.StandBefore(key.transform.position);
-        Engine.Step();
-        Press("Interact");
+        Operate(key.transform);
         Engine.Run(0.5f);
 
         Assert.Equal(new[] { "KeyChildRoom" }, Game.Inventory.Items.Select(i => i.name));
@@ -55,10 +53,7 @@ public class InventoryTests : GameTest
         Take("Flashlight");
         var lamp = GameWorld.Box("FlashlightOnShelf", new Vector3(3, 1.3f, 0), new Vector3(0.3f, 0.3f, 0.3f)).gameObject.AddComponent<InventoryItem>();
         lamp.item = GameWorld.Item("Flashlight");
-        TestScenes.StandBefore(lamp.transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(lamp.transform);
 
         Assert.Single(Game.Inventory.Items);
         Assert.True(lamp.gameObject.activeSelf);
@@ -73,10 +68,7 @@ public class InventoryTests : GameTest
         data.messageOnPickup = "Items/Jack";
         var jack = GameWorld.Box("Jack13", new Vector3(3, 1.3f, 0), new Vector3(0.3f, 0.3f, 0.3f)).gameObject.AddComponent<Jack>();
         jack.item = data;
-        TestScenes.StandBefore(jack.transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(jack.transform);
         Engine.Run(0.5f);
         Assert.False(jack.gameObject.activeSelf);
         Assert.Equal(13, GeneralProgressManager.Instance.CountJacks());

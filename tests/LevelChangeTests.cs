@@ -40,10 +40,7 @@ public class LevelChangeTests : GameTest
     public void J4_InteractAtUnlockedDoorLoadsItsLevelAtItsPoint()
     {
         WalkIntoPark();
-        TestScenes.StandBefore(GameObject.Find("LevelDoor").transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(GameObject.Find("LevelDoor").transform);
         Engine.Run(GameSettings.Instance.TimeShowLoading + 1f);
 
         Assert.Equal(LevelInfo.Building, Game.Level.CurrentLevel.Level);
@@ -59,10 +56,7 @@ public class LevelChangeTests : GameTest
     {
         WalkIntoPark();
         GameObject.Find("LevelDoor").GetComponent<ChangeLevelDoor>().Locked = true;
-        TestScenes.StandBefore(GameObject.Find("LevelDoor").transform.position);
-        Engine.Step();
-
-        Press("Interact");
+        Operate(GameObject.Find("LevelDoor").transform);
         Engine.Run(GameSettings.Instance.TimeShowLoading + 1f);
 
         Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);

@@ -20,11 +20,9 @@ public class LeverTests : GameTest
         return lever;
     }
 
-    static void Operate(Component target)
+    static void Pull(Component target)
     {
-        StandBefore(target.transform.position);
-        Engine.Step();
-        Press("Interact");
+        Operate(target.transform);
         Engine.Run(0.5f);
     }
 
@@ -38,9 +36,9 @@ public class LeverTests : GameTest
         lever.TurnedOn += (_, e) => events.Add("on " + e.LeverType);
         lever.TurnedOff += (_, e) => events.Add("off " + e.LeverType);
 
-        Operate(lever);
+        Pull(lever);
         Assert.Equal(315f, lever.transform.eulerAngles.x, 1);
-        Operate(lever);
+        Pull(lever);
         lever.TurnOff();
         Engine.Run(0.5f);
 
@@ -60,11 +58,11 @@ public class LeverTests : GameTest
         panel.skip = GameWorld.Button("SkipWheel", null);
         Engine.Step();
 
-        foreach (var lever in levers) Operate(lever);
+        foreach (var lever in levers) Pull(lever);
         Assert.All(levers, l => Assert.Equal(0f, l.transform.eulerAngles.x, 1));
         Assert.NotEqual(Color.green, panel.signalButton.GetComponent<Renderer>().material.color);
 
-        foreach (var lever in levers.OrderBy(l => l.leverType)) Operate(lever);
+        foreach (var lever in levers.OrderBy(l => l.leverType)) Pull(lever);
         Assert.Equal(Color.green, panel.signalButton.GetComponent<Renderer>().material.color);
         Assert.All(levers, l => Assert.False(l.GetComponent<BoxCollider>().enabled));
         Engine.Run(1f);
@@ -96,7 +94,7 @@ public class LeverTests : GameTest
     {
         var boat = MakeBoat();
         Engine.Step();
-        Operate(boat.lever);
+        Pull(boat.lever);
         Assert.False(Player.IsActive);
         Engine.Run(2.5f);
         Assert.True(Player.IsActive);
@@ -145,13 +143,13 @@ public class LeverTests : GameTest
         Engine.Run(0.2f);
         Assert.True(Game.Enemy.GetEnemy().canDead);
 
-        Operate(main);
+        Pull(main);
         Assert.False(main.TurnedOn);
-        Operate(door1);
-        Operate(door2);
+        Pull(door1);
+        Pull(door2);
         Engine.Run(1.5f);
         Assert.True(door1.target.GetComponent<NavMeshObstacle>().carving);
-        Operate(main);
+        Pull(main);
         Assert.Null(Game.Enemy.GetEnemy());
         Assert.True(main.clownInCage.activeSelf);
 

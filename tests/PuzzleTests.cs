@@ -30,13 +30,6 @@ public class PuzzleTests : GameTest
         DropOnScreenCenter(item);
     }
 
-    static void Operate(Component target)
-    {
-        StandBefore(target.transform.position);
-        Engine.Step();
-        Press("Interact");
-    }
-
     static void RecordUsed(string name, int count = 1) =>
         ProgressManager.Instance.AddInteractableObject(name, new ProgressInfo { UsedList = Enumerable.Repeat(true, count).ToArray() });
 
@@ -219,7 +212,7 @@ public class PuzzleTests : GameTest
         codeLock.signalLamp = GameWorld.Add<MeshRenderer>("Lamp").gameObject;
         var horse = MakeHorse();
 
-        Operate(codeLock);
+        Operate(codeLock.transform);
         Assert.Equal("I need a code to open this", Message);
         Assert.True(door.Locked);
 
@@ -234,7 +227,7 @@ public class PuzzleTests : GameTest
         Game.Enemy.Remove();
 
         Engine.Run(3f);
-        Operate(codeLock);
+        Operate(codeLock.transform);
         Engine.Run(3.5f);
         Assert.False(door.Locked);
         Assert.True(Progress.UsedHorseCode);
@@ -277,7 +270,7 @@ public class PuzzleTests : GameTest
         letters.signalLamp = GameWorld.Add<MeshRenderer>("LettersLamp").gameObject;
         Engine.Step();
 
-        Operate(letters);
+        Operate(letters.transform);
         Assert.Equal("I need a code to open this", Message);
 
         foreach (var slide in projector.itemsToInteract)
@@ -287,7 +280,7 @@ public class PuzzleTests : GameTest
         }
         Assert.True(Progress.SawAllSlides);
 
-        Operate(letters);
+        Operate(letters.transform);
         Engine.Run(4f);
         Assert.True(Progress.UsedCodeFromSlides);
         Assert.NotNull(door.GetComponent<RequiredAlarmClock>());
@@ -303,16 +296,16 @@ public class PuzzleTests : GameTest
     public void J11_MedicineRackAndBedsideBoxMove()
     {
         var rack = Place<MedicineRack>("MedicineRack", Spot);
-        Operate(rack);
+        Operate(rack.transform);
         Engine.Run(3f);
         Assert.Equal(3.1f, rack.transform.position.z, 2);
         Assert.Null(rack.GetComponent<MedicineRack>());
 
         var box = Place<BedsideTableBox>("BedsideBox", new Vector3(-3, 1.3f, 2));
-        Operate(box);
+        Operate(box.transform);
         Engine.Run(1f);
         Assert.Equal(1.7f, box.transform.position.z, 2);
-        Operate(box);
+        Operate(box.transform);
         Engine.Run(1f);
         Assert.Equal(2f, box.transform.position.z, 2);
     }

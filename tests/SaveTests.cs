@@ -16,9 +16,7 @@ public class SaveTests : GameTest
 
     void OpenSaveMenu()
     {
-        TestScenes.StandBefore(GameObject.Find("SaveAutomat").transform.position);
-        Engine.Step();
-        Press("Interact");
+        Operate(GameObject.Find("SaveAutomat").transform);
     }
 
     [Fact]
