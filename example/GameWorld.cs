@@ -331,13 +331,13 @@ public static class GameWorld
         shelter.hud = shelterHud.gameObject;
         shelter.hud.SetActive(false);
 
-        var enter = Add<EnterBedroom>("EnterBedroom");
-        enter.startPoint = Obj("ClownStart").transform;
+        var enter = Add<EnterBedroom>("EnterBedroom", bedroom.room.transform);
+        enter.startPoint = Obj("ClownStart", enter.transform).transform;
         enter.startPoint.position = new Vector3(0, 0, 9);
-        enter.endPoint = Obj("ClownEnd").transform;
+        enter.endPoint = Obj("ClownEnd", enter.transform).transform;
         enter.endPoint.position = new Vector3(0, 0, 5);
-        enter.director = Director("ClownInBedroom", 6);
-        enter.skip = Button("SkipClown", null);
+        enter.director = Director("ClownInBedroom", 6, enter.transform);
+        enter.skip = Button("SkipClown", enter.transform);
         enter.clownSpeed = 1f;
         enter.animatorSpeed = 1f;
 

@@ -33,7 +33,7 @@ while ((line = Console.ReadLine()) != null)
             Engine.Step();
             break;
         case "axis":
-            Input.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
+            Input.SetAxis(string.Join(' ', parts[1..^1]), float.Parse(parts[^1], CultureInfo.InvariantCulture));
             break;
         case "wait":
             Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));

@@ -52,6 +52,7 @@ namespace UnityEngine
             Time.unscaledTime += frame;
             Time.deltaTime = frame * Time.timeScale;
             Time.time += Time.deltaTime;
+            FlushDestroys();
             SceneManagement.SceneManager.ProcessLoads();
             foreach (var b in Live<MonoBehaviour>().Where(b => !b.started).ToList())
             {

@@ -79,16 +79,20 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(string name) => UnloadSceneAsync(GetSceneByName(name));
 
+        /// <summary>The scene leaves the list at once; its objects die after this frame's scripts, as Unity unloads.</summary>
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
-            var data = scene.data;
-            if (data != null && Engine.scenes.Remove(data))
-            {
-                data.loaded = false;
-                foreach (var root in scene.GetRootGameObjects()) Engine.DestroyNow(root);
-                if (Engine.activeScene == data) Engine.activeScene = Engine.scenes.FirstOrDefault();
-            }
+            Unload(scene, Engine.destroyQueue.Add);
             return new AsyncOperation { isDone = true };
+        }
+
+        static void Unload(Scene scene, Action<Object> destroy)
+        {
+            var data = scene.data;
+            if (data == null || !Engine.scenes.Remove(data)) return;
+            data.loaded = false;
+            foreach (var root in scene.GetRootGameObjects()) destroy(root);
+            if (Engine.activeScene == data) Engine.activeScene = Engine.scenes.FirstOrDefault();
         }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene) => go.transform.root.gameObject.sceneData = scene.data;
@@ -100,7 +104,7 @@ namespace UnityEngine.SceneManagement
                 var op = pending[0];
                 pending.RemoveAt(0);
                 if (op.mode == LoadSceneMode.Single)
-                    foreach (var s in Engine.scenes.ToList()) UnloadSceneAsync(new Scene(s));
+                    foreach (var s in Engine.scenes.ToList()) Unload(new Scene(s), Engine.DestroyNow);
                 var data = new Engine.SceneData { name = op.sceneName };
                 Engine.scenes.Add(data);
                 if (Engine.activeScene == null) Engine.activeScene = data;

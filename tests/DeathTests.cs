@@ -6,8 +6,10 @@ public class DeathTests : GameTest
 {
     public DeathTests()
     {
+        TestScenes.Register();
         TestScenes.RegisterEndings();
         StartNewGame();
+        Progress.SawClownInBedroom = true;
     }
 
     [Fact]
@@ -25,6 +27,25 @@ public class DeathTests : GameTest
         Engine.Run(3.5f);
         Assert.True(Player.IsActive);
         Assert.False(SceneManager.GetSceneByName("EndBad").IsValid());
+    }
+
+    [Fact]
+    public void J16_DeathInTheParkTurnsItsLightAndFogOffUntilTheParkIsEnteredAgain()
+    {
+        LevelChangeTests.WalkIntoPark();
+        var light = GameObject.Find("RealtimeLight");
+        Assert.True(RenderSettings.fog);
+
+        EventManager.Instance.SendEvent(EventNames.Player.DIES);
+        Assert.False(light.activeSelf || RenderSettings.fog);
+        Engine.Run(4f);
+        Assert.Equal(LevelInfo.Bedroom, Game.Level.CurrentLevel.Level);
+        Assert.False(RenderSettings.fog);
+
+        Operate(GameObject.Find("BedroomDoor").transform);
+        Engine.Run(5f);
+        Assert.True(GameObject.Find("RealtimeLight").activeSelf && RenderSettings.fog);
+        Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);
     }
 
     [Fact]

@@ -11,6 +11,7 @@ public class EndingTests : GameTest
     {
         RegisterEndings();
         StartNewGame();
+        Progress.SawClownInBedroom = true;
         table = Place<BedsideTable>("BedsideTable", new Vector3(3, 1.3f, 2));
         table.itemsToInteract = new[] { GameWorld.Item("AlarmClock") };
         table.objectToShow = GameWorld.Obj("AlarmOnTable");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelChangeTests : GameTest
@@ -60,5 +61,27 @@ public class LevelChangeTests : GameTest
         Engine.Run(GameSettings.Instance.TimeShowLoading + 1f);
 
         Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);
+    }
+
+    [Fact]
+    public void J7_HidingOutsideTheBedroomLeavesTheParkClownHunting()
+    {
+        WalkIntoPark();
+        Game.Enemy.Create(EnemyKind.Park, LocationType.Park);
+        var clown = Game.Enemy.GetEnemy();
+        var wardrobe = TestScenes.Place<Shelter>("Wardrobe", new Vector3(10, 1, 10));
+        wardrobe.camShelter = GameWorld.Camera("WardrobeCamera", wardrobe.transform, false);
+        wardrobe.hud = GameWorld.Obj("WardrobeHud");
+        wardrobe.hud.SetActive(false);
+        wardrobe.hud.AddComponent<HUDShelter>().pressKeyHide = GameWorld.Add<Image>("WardrobeHide", wardrobe.hud.transform);
+        TestScenes.StandBefore(wardrobe.transform.position);
+        Engine.Step();
+        Press("Hide");
+        Engine.Run(7f);
+
+        Assert.True(Player.IsHidding);
+        Assert.Same(clown, Game.Enemy.GetEnemy());
+        Assert.IsType<AlertState>(clown.StateMachine.CurrentState);
+        Assert.False(Progress.SawClownInBedroom);
     }
 }

@@ -9,7 +9,13 @@ public static class TestScenes
 {
     public static void Register()
     {
-        SceneManager.Register("Park", () => Level(PlayerStartPoint.Park, PlayerStartPoint.SaveAutomatPark, LevelInfo.Building, PlayerStartPoint.Building));
+        SceneManager.Register("Park", () =>
+        {
+            Level(PlayerStartPoint.Park, PlayerStartPoint.SaveAutomatPark, LevelInfo.Building, PlayerStartPoint.Building);
+            var light = Obj("RealtimeLight");
+            light.SetActive(false);
+            Add<ParkController>("ParkController").realtimeLight = light;
+        });
         SceneManager.Register("Building", () => Level(PlayerStartPoint.Building, PlayerStartPoint.SaveAutomatBuilding, LevelInfo.Park, PlayerStartPoint.ParkFromBuilding));
     }
 
