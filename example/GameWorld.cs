@@ -73,6 +73,17 @@ public static class GameWorld
         return director;
     }
 
+    /// <summary>A hiding place with its own camera and a hidden HUD, as a shelter prefab holds them.</summary>
+    public static Shelter Shelter(string name, Vector3 position, Vector3 size)
+    {
+        var shelter = Box(name, position, size).gameObject.AddComponent<Shelter>();
+        shelter.camShelter = Camera(name + "Camera", shelter.transform, false);
+        shelter.hud = Obj(name + "Hud");
+        shelter.hud.SetActive(false);
+        shelter.hud.AddComponent<HUDShelter>().pressKeyHide = Add<Image>("PressKeyHide", shelter.hud.transform);
+        return shelter;
+    }
+
     public static Camera Camera(string name, Transform parent, bool enabled)
     {
         var camera = Add<Camera>(name, parent);
@@ -322,14 +333,7 @@ public static class GameWorld
         bedroom.wakeUpAfterDead = Director("WakeUpAfterDead", 3);
         bedroom.skip = Button("SkipWakeUp", null);
 
-        var bed = Box("Bed", new Vector3(0, 0.3f, 3), new Vector3(2, 0.6f, 1)).gameObject;
-        var shelter = bed.AddComponent<Shelter>();
-        shelter.type = HidingPose.Lying;
-        shelter.camShelter = Camera("BedCamera", bed.transform, false);
-        var shelterHud = Add<HUDShelter>("BedHud");
-        shelterHud.pressKeyHide = Add<Image>("PressKeyHide", shelterHud.transform);
-        shelter.hud = shelterHud.gameObject;
-        shelter.hud.SetActive(false);
+        Shelter("Bed", new Vector3(0, 0.3f, 3), new Vector3(2, 0.6f, 1)).type = HidingPose.Lying;
 
         var enter = Add<EnterBedroom>("EnterBedroom", bedroom.room.transform);
         enter.startPoint = Obj("ClownStart", enter.transform).transform;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class LevelChangeTests : GameTest
@@ -69,11 +68,7 @@ public class LevelChangeTests : GameTest
         WalkIntoPark();
         Game.Enemy.Create(EnemyKind.Park, LocationType.Park);
         var clown = Game.Enemy.GetEnemy();
-        var wardrobe = TestScenes.Place<Shelter>("Wardrobe", new Vector3(10, 1, 10));
-        wardrobe.camShelter = GameWorld.Camera("WardrobeCamera", wardrobe.transform, false);
-        wardrobe.hud = GameWorld.Obj("WardrobeHud");
-        wardrobe.hud.SetActive(false);
-        wardrobe.hud.AddComponent<HUDShelter>().pressKeyHide = GameWorld.Add<Image>("WardrobeHide", wardrobe.hud.transform);
+        var wardrobe = GameWorld.Shelter("Wardrobe", new Vector3(10, 1, 10), new Vector3(1, 1, 0.2f));
         TestScenes.StandBefore(wardrobe.transform.position);
         Engine.Step();
         Press("Hide");
