@@ -21,22 +21,22 @@ while ((line = Console.ReadLine()) != null)
     if (parts.Length == 0) continue;
     switch (parts[0])
     {
-        case "click":
+        case "click" when parts.Length > 1:
             Engine.Step();
             var button = GameObject.Find(parts[1])?.GetComponent<Button>();
             if (button == null) Console.WriteLine($"no button {parts[1]}");
             else button.OnPointerClick(new PointerEventData(null));
             Engine.Step();
             break;
-        case "press":
+        case "press" when parts.Length > 1:
             Input.PressButton(parts[1]);
             Engine.Step();
             break;
-        case "axis":
-            Input.SetAxis(string.Join(' ', parts[1..^1]), float.Parse(parts[^1], CultureInfo.InvariantCulture));
+        case "axis" when parts.Length > 2 && float.TryParse(parts[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out var value):
+            Input.SetAxis(string.Join(' ', parts[1..^1]), value);
             break;
-        case "wait":
-            Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture));
+        case "wait" when parts.Length > 1 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds):
+            Engine.Run(seconds);
             break;
         case "state":
             var player = GameManager.Instance.Player.GetPlayer();
@@ -48,7 +48,7 @@ while ((line = Console.ReadLine()) != null)
             Console.WriteLine($"message: {GameObject.Find("EventMessage")?.GetComponent<Text>().text}");
             break;
         default:
-            Console.WriteLine($"unknown command {parts[0]}");
+            Console.WriteLine($"unknown or incomplete command: {line}");
             break;
     }
 }

@@ -17,7 +17,7 @@ public class CoridorFake : MonoBehaviour
         {
             ObjectMover.Move(Singleton<GameManager>.Instance.Player.GetPlayer().gameObject, thisCoridor, coridorToSecondRoom, new Vector3(invertX, 1, invertZ));
             Transform player = Singleton<GameManager>.Instance.Player.GetPlayer().transform;
-            player.Rotate(player.rotation.x, player.rotation.y + rotateY, player.rotation.z);
+            player.Rotate(0, rotateY, 0);
             triggerOnEnterFive.StartCoroutine("ResetRoomFive");
         }
     }

@@ -25,6 +25,13 @@ public class CutsceneDoorLastRoom : MonoBehaviour, IInteractable, IOperable, ILo
 
     public void Operate()
     {
+        if (Locked)
+        {
+            MessageManager.Instance.ShowMessageWithDuration("Game/DoorLock");
+            Singleton<GameManager>.Instance.Audio.Play("DoorLocked", gameObject, false);
+            return;
+        }
+
         Singleton<GameManager>.Instance.Player.SetActive(false);
         EventManager.Instance.SendEvent(EventNames.Game.PARK_REALTIME_LIGHT, false);
         _playableDirector.Play(); 

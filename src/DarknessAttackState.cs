@@ -54,6 +54,7 @@ public class DarknessAttackState : State<Enemy>
     {
         Debug.Log("Враг вышел из состояния атаки в темноте");
         enemy.animator.SetBool("Sprint", false);
+        enemy.StopAllCoroutines();
     }
 
     private void StartDarkScene(Enemy enemy)
@@ -71,7 +72,7 @@ public class DarknessAttackState : State<Enemy>
         RaycastHit raycastData = Physics.RaycastAll(rayPosition, playerPosition - rayPosition)
             .FirstOrDefault(hit => hit.collider.tag == "Spears");
 
-        enemy.SetDestination(raycastData.point);
+        enemy.SetDestination(raycastData.collider != null ? raycastData.point : enemy.PlayerPosition);
     }
 
     private IEnumerator IEReRuntoPlayer(Enemy enemy)

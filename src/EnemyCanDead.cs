@@ -45,6 +45,7 @@ public class EnemyCanDead : MonoBehaviour {
         if(col.tag == "Enemy")
         {
             GameManager.Instance.Enemy.GetEnemy().canDead = false;
+            StopAllCoroutines();
         }
     }
 

@@ -115,12 +115,13 @@ public class FinalBattle : MonoBehaviour
         GameManager.Instance.Audio.Play("FenceUp", spikes, false);
         while (lerpTime < spikesDuration)
         {
-            spikes.transform.position = Vector3.Slerp(startPos, startPos + Vector3.up * spikesDistance,
+            spikes.transform.position = Vector3.Lerp(startPos, startPos + Vector3.up * spikesDistance,
                 lerpTime / spikesDuration);
             lerpTime += Time.deltaTime;
             
             yield return null;
         }
+        spikes.transform.position = startPos + Vector3.up * spikesDistance;
     }
 
     private void ShowEnemy()

@@ -176,7 +176,7 @@ public class Footsteps : MonoBehaviour
                     }
                     else
                     {
-                        clip = PlayClip(clipsTrash);
+                        clip = PlayClip(сlipsSitFoot);
                         audioSource.volume = (player.horizontalSpeed / 6 + 0.3f) * 0.3f;
                         level = audioSource.volume;
                         audioSource.PlayOneShot(clip);

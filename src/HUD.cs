@@ -497,6 +497,7 @@ public class HUD : MonoBehaviour
                 iceMaterial.SetFloat("_Cutoff", getFromShader);
                 if (!isFreezing && getFromShader >= oldCutOff)
                 {
+                    ice.SetActive(false);
                     break;
                 }
             }

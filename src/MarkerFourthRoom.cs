@@ -89,7 +89,7 @@ public class MarkerFourthRoom : MonoBehaviour
                 ObjectMover.LocalMove(Singleton<GameManager>.Instance.Player.GetPlayer().gameObject, fourthRoom, firstRoom);
                 Debug.Log("Телепорт из 4 комнаты в 1: увидел дверь");
                 Transform player = Singleton<GameManager>.Instance.Player.GetPlayer().transform;
-                player.Rotate(player.rotation.x, player.rotation.y - 90, player.rotation.z);
+                player.Rotate(0, -90, 0);
                 doorFirstRoom.ResetState();
                 graffity.SetActive(false);
                 graffityHint.SetActive(false);

@@ -105,6 +105,7 @@ public class Message : MonoBehaviour
         }
 
         _messageReady = true;
+        HideMessage();
     }
 
 }

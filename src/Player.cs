@@ -275,6 +275,7 @@ public class Player : MonoBehaviour
 	private IEnumerator SetControllerSit()
 	{
         yield return new WaitForSeconds(0.25f);
+        if (!IsSitting) yield break;
 
         _controller.height = _controllerHeight;
         _controller.center = _controllerCenter;

@@ -73,7 +73,7 @@ public class Projector : InteractWithInventoryItem {
         Scheduler.Invoke(this, RemoveSlide, timeShowSlide);
         StartCoroutine(BlinkLight());
 
-        if (usedList.All(v => v == true)) {
+        if (usedList.All(v => v == true) && !ProgressManager.Instance.PlayerInfo.SawAllSlides) {
             ProgressManager.Instance.PlayerInfo.SawAllSlides = true;
             StartCoroutine(ShowText("Slides/FinalText", 22f));
         }

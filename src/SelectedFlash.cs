@@ -14,6 +14,7 @@ public class SelectedFlash : MonoBehaviour
     public bool startedFlashing;
     Shader standardShader;
     GameObject flashedObject;
+    Coroutine flash;
 
     void Awake()
     {
@@ -32,14 +33,14 @@ public class SelectedFlash : MonoBehaviour
             if (!startedFlashing)
             {
                 startedFlashing = true;
-                StartCoroutine(Flash());
+                flash = StartCoroutine(Flash());
             }
         }
         else
         {
             startedFlashing = false;
             lookingAtObject = false;
-            StopCoroutine(Flash());
+            StopCoroutine(flash);
             if (flashedObject != null)
             {
                 flashedObject.GetComponent<Renderer>().material.color = new Color32(255, 255, 255, 255);
@@ -55,7 +56,7 @@ public class SelectedFlash : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
             if (flashingIn)
             {
-                if (blueCol <= 30)
+                if (redCol <= 30)
                 {
                     flashingIn = false;
                 }
@@ -65,7 +66,7 @@ public class SelectedFlash : MonoBehaviour
 
             if (!flashingIn)
             {
-                if (blueCol >= 250)
+                if (redCol >= 250)
                 {
                     flashingIn = true;
                 }

@@ -76,6 +76,11 @@ public class DoorTests : GameTest
         last.cutCamera = GameWorld.Camera("LastRoomCamera", null, true);
         last.cutCamera.transform.position = new Vector3(5, 1.3f, 5);
         last.lastScene = GameWorld.Obj("LastScene");
+        last.Locked = true;
+        Operate(last.transform);
+        Assert.Equal("The door is locked", Message);
+        Assert.True(Player.IsActive);
+        last.Unlock();
         Operate(last.transform);
         Engine.Run(1.6f);
         Assert.False(Player.IsActive);

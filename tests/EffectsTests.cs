@@ -131,6 +131,11 @@ public class EffectsTests : GameTest
         Assert.False(other.fogRoom.activeSelf);
         Assert.Equal("Building", GameManager.Instance.GetComponent<AudioSource>().clip.name);
         Assert.True(Game.Hint.Hints["EscapeFromFreezing"].isDone);
+
+        ColdRoom("LastColdRoom", new Vector3(-10, 1, 0));
+        Player.transform.position = new Vector3(-10, 0.01f, 0);
+        Engine.Run(3.5f);
+        Assert.Equal(3, Progress.Lives);
     }
 
     [Fact]

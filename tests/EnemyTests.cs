@@ -119,6 +119,16 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void J15_DarkAttackWithNoSpearsOnTheWayRunsAtThePlayer()
+    {
+        Progress.TentLives = 4;
+        Player.transform.position = new Vector3(20, 0.01f, 0);
+        Spawn(new Vector3(20, 0, 10), 180, DarknessAttackState.Instanse);
+        Engine.Run(1.5f);
+        Assert.Equal(3, Progress.TentLives);
+    }
+
+    [Fact]
     public void J15_TentChaseEndsInLightAttack()
     {
         Progress.TentLives = 5;

@@ -30,6 +30,7 @@ public class LevelChangeTests : GameTest
         WalkIntoPark();
 
         Assert.Equal(LevelInfo.Park, Game.Level.CurrentLevel.Level);
+        Assert.Equal(LevelInfo.Park, Game.Level.PlayerLevel.level);
         Assert.Equal("Park", SceneManager.GetActiveScene().name);
         Assert.True(Player.IsActive);
         Assert.Null(GameObject.Find("Room"));

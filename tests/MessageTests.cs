@@ -29,11 +29,14 @@ public class MessageTests : GameTest
     [Fact]
     public void J21_BigMessageShowsOneLineAtATime()
     {
-        MessageManager.Instance.ShowBigMessageWithDuration("Slides/SlideArmy", 1f);
+        Game.Player.SetActive(false);
+        MessageManager.Instance.ShowBigMessageWithDuration("Slides/SlideArmy", 0.5f);
         Engine.Step();
         Assert.Equal("A soldier stands at the gate", Shown.text);
-        Engine.Run(1f);
+        Engine.Run(0.5f);
         Assert.Equal("He never lets anyone pass", Shown.text);
+        Engine.Run(0.6f);
+        Assert.False(Shown.enabled);
     }
 
     [Fact]
