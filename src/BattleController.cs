@@ -15,7 +15,7 @@ public class BattleController : MonoBehaviour
     bool quit; 
     bool isFightTentLives = false;
     int maxEnemiesCount;
-    int whoTheTent;
+    int brightTentRounds;
 
     public GameObject tentBright;
     public GameObject tentDark;
@@ -44,9 +44,9 @@ public class BattleController : MonoBehaviour
 
         SetLightProbe(GameObject.FindGameObjectWithTag("PlayerSkin"), UnityEngine.Rendering.LightProbeUsage.Off);
         GameManager.Instance.Enemy.Remove();
-        if (whoTheTent != 0) TentChoice();
+        if (brightTentRounds != 0) TentChoice();
 
-        whoTheTent++;
+        brightTentRounds++;
 
         for (int i = 0; i < maxEnemiesCount; i++)
         {
@@ -101,7 +101,7 @@ public class BattleController : MonoBehaviour
         StartCoroutine(BrightTent());
     }
 
-    GameObject GetPatrolPoints(Vector3 playerPos)
+    GameObject GetPatrolPoint(Vector3 playerPos)
     {
         var patrolPointStructs = new List<PatrolPoint>();
 
@@ -142,16 +142,16 @@ public class BattleController : MonoBehaviour
     Enemy CreateTent()
     {
         Vector3 playerPos = GameManager.Instance.Player.GetPosition();
-        var point = GetPatrolPoints(playerPos);
+        var point = GetPatrolPoint(playerPos);
         var enemy = GameManager.Instance.Enemy.CreateForCutscene(point.transform, LocationType.Tent);
         enemy.transform.LookAt(playerPos);
         SetLightProbe(enemy.gameObject, UnityEngine.Rendering.LightProbeUsage.Off);
         return enemy;
     }
 
-    void SetLightProbe(GameObject pl, UnityEngine.Rendering.LightProbeUsage pr)
+    void SetLightProbe(GameObject target, UnityEngine.Rendering.LightProbeUsage usage)
     {
-        pl.GetComponentInChildren<SkinnedMeshRenderer>().lightProbeUsage = pr;
+        target.GetComponentInChildren<SkinnedMeshRenderer>().lightProbeUsage = usage;
     }
 
     IEnumerator Projector(Enemy enemy)

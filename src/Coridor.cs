@@ -16,9 +16,9 @@ public class Coridor : MonoBehaviour
     public string currentCoridorName;
     public string nextCoridorName;
 
-    void OnTriggerStay(Collider a)
+    void OnTriggerStay(Collider other)
     {
-        if (a.gameObject.CompareTag("Player") && !СheckVisible(doorCoridorThis) && !СheckVisible(enterPlace))
+        if (other.gameObject.CompareTag("Player") && !СheckVisible(doorCoridorThis) && !СheckVisible(enterPlace))
         {
             Debug.Log("телепортировал игрока");
             triggerOnEnterFive.StartCoroutine("ResetDoors");
@@ -33,7 +33,7 @@ public class Coridor : MonoBehaviour
                 {
                     triggerOnEnterFive.doorOnRightExit = nextCoridorTrigger.GetComponent<Coridor>().doorCoridorThis;
                     triggerOnEnterFive.doorHoleOnRightExit = nextCoridorTrigger.GetComponent<Coridor>().enterPlace;
-                    triggerOnEnterFive.StartCoroutine("SnowNextGraffity", nextGraffity);
+                    triggerOnEnterFive.StartCoroutine("ShowNextGraffity", nextGraffity);
                     triggerOnEnterFive.StartCoroutine("DisableTriggers");
                 }
             }

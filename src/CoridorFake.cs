@@ -11,9 +11,9 @@ public class CoridorFake : MonoBehaviour
     public float invertZ;
     public float invertX;
 
-    void OnTriggerStay(Collider a)
+    void OnTriggerStay(Collider other)
     {
-        if (a.gameObject.CompareTag("Player") && !СheckVisible(doorCoridorThis) && !СheckVisible(enterPlace))
+        if (other.gameObject.CompareTag("Player") && !СheckVisible(doorCoridorThis) && !СheckVisible(enterPlace))
         {
             ObjectMover.Move(Singleton<GameManager>.Instance.Player.GetPlayer().gameObject, thisCoridor, coridorToSecondRoom, new Vector3(invertX, 1, invertZ));
             Transform player = Singleton<GameManager>.Instance.Player.GetPlayer().transform;

@@ -164,24 +164,24 @@ public class HUD : MonoBehaviour
 
     private void UpdateCells()
     {
-        var originStuff = GameManager.Instance.Inventory.Items.Where(x => !x.notShowInInventory).ToList();
-        var itemDas = inventory.GetComponentsInChildren<ItemDragAndDropHandler>().OrderBy(x => x.name).ToList();
+        var visibleItems = GameManager.Instance.Inventory.Items.Where(x => !x.notShowInInventory).ToList();
+        var itemHandlers = inventory.GetComponentsInChildren<ItemDragAndDropHandler>().OrderBy(x => x.name).ToList();
 
-        if (itemOffset > 0 && itemOffset == originStuff.Count)
+        if (itemOffset > 0 && itemOffset == visibleItems.Count)
         {
             itemOffset -= itemsPerPage;
         }
 
-        var inventoryItems = originStuff.Count > itemDas.Count ? originStuff.Skip(itemOffset).ToList() : originStuff;
+        var inventoryItems = visibleItems.Count > itemHandlers.Count ? visibleItems.Skip(itemOffset).ToList() : visibleItems;
         
-        for (var i = 0; i < itemDas.Count; i++)
+        for (var i = 0; i < itemHandlers.Count; i++)
         {
             var item = inventoryItems.Count > i ? inventoryItems[i] : null;
-            itemDas[i].SetInventoryItem(item);
+            itemHandlers[i].SetInventoryItem(item);
         }
 
         leftArrow.interactable = itemOffset > 0;
-        rightArrow.interactable = originStuff.Count - itemOffset > itemDas.Count;
+        rightArrow.interactable = visibleItems.Count - itemOffset > itemHandlers.Count;
     }
 
     private void OnApplicationQuit()
@@ -365,9 +365,9 @@ public class HUD : MonoBehaviour
     private IEnumerator AddNewItemToInventory(InventoryCell item)
     {
         EventManager.Instance.SendEvent(EventNames.Player.LOCK_CONTROL, true);
-        var handTextGetComponent = eventMessage.GetComponent<Text>();
+        var eventMessageText = eventMessage.GetComponent<Text>();
         inventory.gameObject.SetActive(false);
-        handTextGetComponent.enabled = false;
+        eventMessageText.enabled = false;
         itemView.SetActive(true);
 
         itemImage.sprite = item.image;
@@ -386,7 +386,7 @@ public class HUD : MonoBehaviour
 
         EventManager.Instance.SendEvent(EventNames.Player.LOCK_CONTROL, false);
         inventory.gameObject.SetActive(true);
-        handTextGetComponent.enabled = true;
+        eventMessageText.enabled = true;
         itemView.SetActive(false);
         Time.timeScale = GameManager.Instance.defaultTimeScale;
         AudioListener.pause = false;
@@ -402,9 +402,9 @@ public class HUD : MonoBehaviour
     private IEnumerator AddHiddenItemToInventory (ItemSnapshot item)
     {
         EventManager.Instance.SendEvent(EventNames.Player.LOCK_CONTROL, true);
-        var handTextGetComponent = eventMessage.GetComponent<Text>();
+        var eventMessageText = eventMessage.GetComponent<Text>();
         inventory.gameObject.SetActive(false);
-        handTextGetComponent.enabled = false;
+        eventMessageText.enabled = false;
         itemView.SetActive(true);
         
         itemImage.sprite = item.image;
@@ -423,7 +423,7 @@ public class HUD : MonoBehaviour
 
         EventManager.Instance.SendEvent(EventNames.Player.LOCK_CONTROL, false);
         inventory.gameObject.SetActive(true);
-        handTextGetComponent.enabled = true;
+        eventMessageText.enabled = true;
         itemView.SetActive(false);
         Time.timeScale = GameManager.Instance.defaultTimeScale;
         AudioListener.pause = false;
@@ -458,8 +458,8 @@ public class HUD : MonoBehaviour
 
         GameManager.Instance.Inventory.RemoveItem(item);
         GameManager.Instance.Inventory.RemoveItem(secondItem);
-        var item3 = GameManager.Instance.Inventory.allInventory.First(x => x.name == "MeatWithPills");
-        GameManager.Instance.Inventory.AddItem(new InventoryCell(item3));
+        var meatWithPills = GameManager.Instance.Inventory.allInventory.First(x => x.name == "MeatWithPills");
+        GameManager.Instance.Inventory.AddItem(new InventoryCell(meatWithPills));
     }
 
     private void IsFreezing(bool req)
@@ -478,7 +478,7 @@ public class HUD : MonoBehaviour
         var deltaTime = Time.deltaTime / deathTime;
         var timeFlow = 0f;
         var oldCutOff = 1f;
-        var getFromShader = oldCutOff;
+        var cutoff = oldCutOff;
 
         while (timeFlow <= deathTime)
         {
@@ -487,15 +487,15 @@ public class HUD : MonoBehaviour
                 if (isFreezing)
                 {
                     timeFlow += Time.deltaTime;
-                    getFromShader = oldCutOff - 0.77f * timeFlow / deathTime;
+                    cutoff = oldCutOff - 0.77f * timeFlow / deathTime;
                 }
                 else
                 {
-                    getFromShader += deltaTime * 3;
+                    cutoff += deltaTime * 3;
                 }
 
-                iceMaterial.SetFloat("_Cutoff", getFromShader);
-                if (!isFreezing && getFromShader >= oldCutOff)
+                iceMaterial.SetFloat("_Cutoff", cutoff);
+                if (!isFreezing && cutoff >= oldCutOff)
                 {
                     ice.SetActive(false);
                     break;

@@ -93,10 +93,10 @@ public abstract class InteractBase : MonoBehaviour
 
         if (col != null)
         {
-            ChangeLevelDoor level = col.GetComponent<ChangeLevelDoor>();
-            if (level != null && !level.Locked)
+            ChangeLevelDoor door = col.GetComponent<ChangeLevelDoor>();
+            if (door != null && !door.Locked)
             {
-                playerLevel = new PlayerLevel(level.nextLevel, level.playerStartPoint);
+                playerLevel = new PlayerLevel(door.nextLevel, door.playerStartPoint);
             }
         }
 
@@ -110,10 +110,10 @@ public abstract class InteractBase : MonoBehaviour
 
         if (col != null)
         {
-            SaveAutomat item = col.GetComponent<SaveAutomat>();
-            if (item != null)
+            SaveAutomat automat = col.GetComponent<SaveAutomat>();
+            if (automat != null)
             {
-                startPoint = item.SavePoint;
+                startPoint = automat.SavePoint;
             }
         }
 
@@ -145,15 +145,15 @@ public abstract class InteractBase : MonoBehaviour
 
         if (hit.collider != null)
         {
-            InventoryItem uwuItem = hit.collider.GetComponent<InventoryItem>();
-            if (uwuItem != null)
+            InventoryItem inventoryItem = hit.collider.GetComponent<InventoryItem>();
+            if (inventoryItem != null)
             {
-                if (!uwuItem.item.reusable)
+                if (!inventoryItem.item.reusable)
                 {
-                    uwuItem.OnPickup();
+                    inventoryItem.OnPickup();
                 }
 
-                InventoryCell itemCell = new InventoryCell(uwuItem.item);
+                InventoryCell itemCell = new InventoryCell(inventoryItem.item);
 
                 if (itemCell.reusable && GameManager.Instance.Inventory.Items.Any(a => a.name.Contains(itemCell.name)))
                 {

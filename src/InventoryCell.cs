@@ -19,17 +19,17 @@ public class InventoryCell
 
     float _distanceToApply = 1.5f;
 
-    public InventoryCell(ItemData a)
+    public InventoryCell(ItemData data)
     {
-        name = a.name;
-        image = a.image;
-        notDropped = a.notDropped;
-        notShowInInventory = a.notShowInInventory;
-        reusable = a.reusable;
-        messageOnDrop = a.messageOnDrop;
-        messageOnPickup = a.messageOnPickup;
-        hintIdPickup = a.hintIdPickup;
-        hintIdDrop = a.hintIdDrop;
+        name = data.name;
+        image = data.image;
+        notDropped = data.notDropped;
+        notShowInInventory = data.notShowInInventory;
+        reusable = data.reusable;
+        messageOnDrop = data.messageOnDrop;
+        messageOnPickup = data.messageOnPickup;
+        hintIdPickup = data.hintIdPickup;
+        hintIdDrop = data.hintIdDrop;
     }
 
     public bool OnApply()

@@ -49,8 +49,8 @@ public class InventoryManager : ScriptableObject
         Items = new List<InventoryCell>();
         foreach (var item in progressItems)
         {
-            var pair = allInventory.Single(e => e.name == item);
-            Items.Add(new InventoryCell(pair));
+            var data = allInventory.Single(e => e.name == item);
+            Items.Add(new InventoryCell(data));
         }
 
         EventManager.Instance.SendEvent(EventNames.UIEvents.UPDATE_INVENTORY);

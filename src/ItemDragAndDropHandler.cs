@@ -18,11 +18,11 @@ public class ItemDragAndDropHandler : MonoBehaviour, IBeginDragHandler, IEndDrag
         _dragParent = GameObject.Find("HUD").transform;
     }
 
-    public void SetInventoryItem(InventoryCell a)
+    public void SetInventoryItem(InventoryCell item)
     {
-        InventoryItem = a;
+        InventoryItem = item;
         Image image = GetComponent<Image>();
-        image.sprite = a == null ? null : a.image;
+        image.sprite = item == null ? null : item.image;
         image.SetOpacity(IsDragable ? 0.8f : 0);
     }
 

@@ -11,7 +11,7 @@ public class LevelManager : ScriptableObject
 {
     private bool m_IsApplicationQuit;
     private PlayerLevel levelToLoad;
-    private LevelScene m_Constant;
+    private LevelScene m_MainScene;
     private int m_ScenesLoaded;
     private int m_ScenesToLoad;
     private List<AsyncOperation> m_AsyncOperations;
@@ -28,7 +28,7 @@ public class LevelManager : ScriptableObject
     {
         PlayerLevel = null;
         levelToLoad = null;
-        m_Constant = null;
+        m_MainScene = null;
         m_ScenesLoaded = 0;
         m_ScenesToLoad = 0;
         m_AsyncOperations = null;
@@ -54,7 +54,7 @@ public class LevelManager : ScriptableObject
          SceneManager.LoadScene("Menu", LoadSceneMode.Additive);
     }
     
-    void SetMenuActive(Scene scene, LoadSceneMode arg1) 
+    void SetMenuActive(Scene scene, LoadSceneMode mode) 
     {
         SceneManager.SetActiveScene(scene);
         SceneManager.sceneLoaded -= SetMenuActive;
@@ -121,7 +121,7 @@ public class LevelManager : ScriptableObject
 
     private IEnumerator LoadLevel(LevelBase level)
     {
-        m_Constant = level.Scenes.Single(s => s.IsMain);
+        m_MainScene = level.Scenes.Single(s => s.IsMain);
         m_ScenesToLoad = level.Scenes.Count;
         m_ScenesLoaded = 0;
 
@@ -277,7 +277,7 @@ public class LevelManager : ScriptableObject
     void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (CurrentLevel.Scenes.All(s => s.Name != scene.name)) return;
-        if (m_Constant.Name == scene.name)
+        if (m_MainScene.Name == scene.name)
         {
             SceneManager.SetActiveScene(scene);
         }

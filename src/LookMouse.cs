@@ -24,9 +24,9 @@ public class LookMouse : LookBase
         }
     }
 
-    void OnVisibleCursor(bool a)
+    void OnVisibleCursor(bool isVisible)
     {
-        _cursorVisible = a;
+        _cursorVisible = isVisible;
     }
 
     protected override Vector2 GetDeltaRotation()

@@ -26,11 +26,11 @@ public class MarkerFourthRoom : MonoBehaviour
     public bool wallOnExitOff;
     public bool doorOnExitIsVisible;
     bool resetRoom = true;
-    int ei = 0;
+    int teleportCount = 0;
 
-    void OnTriggerEnter(Collider a)
+    void OnTriggerEnter(Collider other)
     {
-        if (a.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
             Debug.Log("Зашел в метку");
             playerInMarker = true;
@@ -38,9 +38,9 @@ public class MarkerFourthRoom : MonoBehaviour
         }
     }
 
-    void OnTriggerExit(Collider a)
+    void OnTriggerExit(Collider other)
     {
-        if (a.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
             Debug.Log("Вышел с метки");
             playerInMarker = false;
@@ -56,7 +56,7 @@ public class MarkerFourthRoom : MonoBehaviour
                 if (!СheckVisible(graffityPlace))
                 {
                     graffity.gameObject.SetActive(true);
-                    if (ei > 0)
+                    if (teleportCount > 0)
                     {
                         graffityHint.gameObject.SetActive(true);
                     }
@@ -94,7 +94,7 @@ public class MarkerFourthRoom : MonoBehaviour
                 graffity.SetActive(false);
                 graffityHint.SetActive(false);
                 Debug.Log("Запустил куратину резета 4 комнаты потому что увидел дверь");
-                ei = ei + 1;
+                teleportCount = teleportCount + 1;
                 StartCoroutine(RoomReset());
                 resetRoom = false;
                 yield break;

@@ -16,18 +16,18 @@ public class MedicineRack : MonoBehaviour, IInteractable, IOperable
                 _speed));
     }
 
-    IEnumerator MoveObject(Transform objectToMove, Vector3 a, Vector3 b, float speed)
+    IEnumerator MoveObject(Transform objectToMove, Vector3 startPosition, Vector3 endPosition, float speed)
     {
-        float step = (speed / (a - b).magnitude) * Time.fixedDeltaTime;
+        float step = (speed / (startPosition - endPosition).magnitude) * Time.fixedDeltaTime;
         float t = 0;
         while (t <= 1.0f)
         {
             t += step;
-            objectToMove.localPosition = Vector3.Lerp(a, b, t);
+            objectToMove.localPosition = Vector3.Lerp(startPosition, endPosition, t);
             yield return new WaitForFixedUpdate();
         }
 
-        objectToMove.localPosition = b;
+        objectToMove.localPosition = endPosition;
         Destroy(this);
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Script on the subway terminal control button in the park.
 /// </summary>
 public class TrainTerminal : InteractWithInventoryItem {
-    private Material _button;
+    private Material _buttonMaterial;
     private bool _isSkip;
     public PlayableDirector director;
     public Button skip;
@@ -21,12 +21,12 @@ public class TrainTerminal : InteractWithInventoryItem {
 
     public override void Start() {
         base.Start();
-        _button = signalButton.GetComponent<Renderer>().material;
+        _buttonMaterial = signalButton.GetComponent<Renderer>().material;
         director.stopped += InsertBoards;
-        skip.onClick.AddListener(IHaveCakeDude);
+        skip.onClick.AddListener(Skip);
         if (usedList.All(v => v == true)) {
             train.SetActive(false);
-            _button.color = Color.green;
+            _buttonMaterial.color = Color.green;
             foreach (var fencePart in fence) {
                 fencePart.SetActive(false);
             }
@@ -50,7 +50,7 @@ public class TrainTerminal : InteractWithInventoryItem {
         director.Play();
     }
 
-    private void InsertBoards(PlayableDirector cb) {
+    private void InsertBoards(PlayableDirector playableDirector) {
         if (!_isSkip) {
             GameManager.Instance.Enemy.Create(EnemyKind.Park, LocationType.Park);
             GameManager.Instance.Player.SetActiveOnlyCamera(true);
@@ -60,7 +60,7 @@ public class TrainTerminal : InteractWithInventoryItem {
         _isSkip = false;
     }
 
-    private void IHaveCakeDude() {
+    private void Skip() {
         _isSkip = true;
         director.time = director.playableAsset.duration;
         foreach (var fencePart in fence) {

@@ -186,7 +186,7 @@ public class TriggerOnEnterFive: MonoBehaviour {
         yield return null;
     }
 
-    public IEnumerator SnowNextGraffity(GameObject nextGraffity)
+    public IEnumerator ShowNextGraffity(GameObject nextGraffity)
     {
         Debug.Log("Запустил показ следующей граффити");
 

@@ -28,11 +28,11 @@ public class Ventilation : InteractWithInventoryItem {
     }
 
     private IEnumerator MoveVent() {
-        var speed1 = speed / (_startPoint - _endPoint).magnitude * Time.fixedDeltaTime;
+        var step = speed / (_startPoint - _endPoint).magnitude * Time.fixedDeltaTime;
         var fracComplete = 0f;
         yield return new WaitForSeconds(0.65f);
         while (fracComplete <= 1f) {
-            fracComplete += speed1;
+            fracComplete += step;
             transform.position = Vector3.Lerp(_startPoint, _endPoint, fracComplete);
             yield return new WaitForFixedUpdate();
         }
