@@ -120,12 +120,12 @@ public class DarknessAttackState : State<Enemy>
     {
         CharacterController characterController = GameManager.Instance.Player.GetPlayer().GetComponent<CharacterController>();
 
-        float raycastDistance = 0.2f;
+        float kickBackDuration = 0.2f;
         float currentTime = 0f;
 
-        while (currentTime < raycastDistance)
+        while (currentTime < kickBackDuration)
         {
-            characterController.Move(dir * currentTime / raycastDistance);
+            characterController.Move(dir * currentTime / kickBackDuration);
             currentTime += Time.deltaTime;
             yield return null;
         }

@@ -16,9 +16,9 @@ public class DollyZoom : MonoBehaviour
     }
 
 
-    float FieldOfViewToFrustum(float fieldOfView)
+    float FieldOfViewToFrustum(float distance)
     {
-        return 2.0f * fieldOfView * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+        return 2.0f * distance * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
     }
 
     float FrustumToFieldOfView(float frustum, float distance)

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class FinalBattle : MonoBehaviour
 {
-    private bool isApplicationRuning;
+    private bool isApplicationQuit;
     private GameObject _enemyAlive;
     private Coroutine coroutine;
     private bool skipped;
@@ -33,7 +33,7 @@ public class FinalBattle : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        isApplicationRuning = true;
+        isApplicationQuit = true;
     }
 
     private void OnEnable()
@@ -44,7 +44,7 @@ public class FinalBattle : MonoBehaviour
 
     private void OnDisable()
     {
-        if (!isApplicationRuning)
+        if (!isApplicationQuit)
         {
             EventManager.Instance.StopListening<InventoryCell>(EventNames.Game.AFTER_TAKE_ITEM, GetChain);
             EventManager.Instance.StopListening(EventNames.Game.START_FINAL_BATTLE, StartBattle);

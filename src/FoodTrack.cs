@@ -6,7 +6,7 @@ public class FoodTrack : InteractWithInventoryItem
 {
     Quaternion _first;
     Quaternion _last;
-    float _speed = 0.5f;
+    float _duration = 0.5f;
 
     public override void Start()
     {
@@ -30,9 +30,9 @@ public class FoodTrack : InteractWithInventoryItem
     IEnumerator TurnHandle()
     {
         var elapsedTime = 0f;
-        while (elapsedTime < _speed)
+        while (elapsedTime < _duration)
         {
-            transform.rotation = Quaternion.Slerp(_first, _last, (elapsedTime / _speed));
+            transform.rotation = Quaternion.Slerp(_first, _last, (elapsedTime / _duration));
             elapsedTime += Time.deltaTime;
             yield return null;
         }

@@ -48,7 +48,7 @@ public class Footsteps : MonoBehaviour
         if (hit.collider.gameObject.CompareTag("Concrete"))
         {
 
-            clip = PlayClip(clipsConcrete);
+            clip = GetRandomClip(clipsConcrete);
             audioSource.volume = player.horizontalSpeed / 6;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -56,7 +56,7 @@ public class Footsteps : MonoBehaviour
         else if (hit.collider.gameObject.CompareTag("Mud"))
         {
 
-            clip = PlayClip(clipsMud);
+            clip = GetRandomClip(clipsMud);
             audioSource.volume = player.horizontalSpeed / 6;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -64,7 +64,7 @@ public class Footsteps : MonoBehaviour
         else if (hit.collider.gameObject.CompareTag("Metal"))
         {
 
-            clip = PlayClip(clipsMetal);
+            clip = GetRandomClip(clipsMetal);
             audioSource.volume = player.horizontalSpeed / 6;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -73,7 +73,7 @@ public class Footsteps : MonoBehaviour
         else if (hit.collider.gameObject.CompareTag("Wood"))
         {
 
-            clip = PlayClip(clipsWood);
+            clip = GetRandomClip(clipsWood);
             audioSource.volume = player.horizontalSpeed / 6;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -81,7 +81,7 @@ public class Footsteps : MonoBehaviour
         else if (hit.collider.gameObject.CompareTag("Trash"))
         {
 
-            clip = PlayClip(clipsTrash);
+            clip = GetRandomClip(clipsTrash);
             audioSource.volume = player.horizontalSpeed / 6;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -90,14 +90,14 @@ public class Footsteps : MonoBehaviour
         {
 
 
-            clip = PlayClip(сlipsVentilationHand);
+            clip = GetRandomClip(сlipsVentilationHand);
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
         }
         else
         {
 
-            clip = PlayClip(clipsConcrete);
+            clip = GetRandomClip(clipsConcrete);
             audioSource.volume = player.horizontalSpeed / 6 + 0.3f;
             level = audioSource.volume;
             audioSource.PlayOneShot(clip);
@@ -125,7 +125,7 @@ public class Footsteps : MonoBehaviour
     /// </summary>
     /// <param name="arrAudioClips"> массив клипов-примеров с одного типа поверхности</param>
     /// <returns></returns>
-    private AudioClip PlayClip(AudioClip[] arrAudioClips)
+    private AudioClip GetRandomClip(AudioClip[] arrAudioClips)
     {
         return arrAudioClips[Random.Range(0, arrAudioClips.Length)];
         
@@ -141,14 +141,14 @@ public class Footsteps : MonoBehaviour
             {
                 if(limb == 1)
                 {
-                    clip = PlayClip(сlipsVentilationHand);
+                    clip = GetRandomClip(сlipsVentilationHand);
                     audioSource.volume = 0.4f;
                     level = audioSource.volume;
                     audioSource.PlayOneShot(clip);
                 }
                 else
                 {
-                    clip = PlayClip(сlipsVentilationFoot);
+                    clip = GetRandomClip(сlipsVentilationFoot);
                     audioSource.volume = player.horizontalSpeed / 6 + 0.3f;
                     level = audioSource.volume;
                     audioSource.PlayOneShot(clip);
@@ -159,7 +159,7 @@ public class Footsteps : MonoBehaviour
             {
                 if (hit.collider.gameObject.CompareTag("Mud"))
                 {
-                    clip = PlayClip(clipsMud);
+                    clip = GetRandomClip(clipsMud);
                     audioSource.volume = (player.horizontalSpeed / 6 + 0.3f) * 0.3f;
                     level = audioSource.volume;
                     audioSource.PlayOneShot(clip);
@@ -169,14 +169,14 @@ public class Footsteps : MonoBehaviour
                     if (limb == 1)
                     {
                         
-                        clip = PlayClip(сlipsSitHand);
+                        clip = GetRandomClip(сlipsSitHand);
                         audioSource.volume = 0.35f;
                         level = audioSource.volume;
                         audioSource.PlayOneShot(clip);
                     }
                     else
                     {
-                        clip = PlayClip(сlipsSitFoot);
+                        clip = GetRandomClip(сlipsSitFoot);
                         audioSource.volume = (player.horizontalSpeed / 6 + 0.3f) * 0.3f;
                         level = audioSource.volume;
                         audioSource.PlayOneShot(clip);

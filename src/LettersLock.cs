@@ -20,7 +20,7 @@ public class LettersLock : MonoBehaviour, IInteractable, IOperable
         if (ProgressManager.Instance.PlayerInfo.UsedCodeFromSlides)
         {
             _collider.enabled = false;
-            UnLockLock();
+            UnlockDoor();
         }
     }
 
@@ -30,7 +30,7 @@ public class LettersLock : MonoBehaviour, IInteractable, IOperable
         if (ProgressManager.Instance.PlayerInfo.SawAllSlides)
         {
             _collider.enabled = false;
-            StartCoroutine(UnlockLock());
+            StartCoroutine(EnterCode());
             MessageManager.Instance.ShowMessageWithDuration("Inventory/UsedCodeSlides");
             ProgressManager.Instance.PlayerInfo.UsedCodeFromSlides = true;
 
@@ -46,14 +46,14 @@ public class LettersLock : MonoBehaviour, IInteractable, IOperable
         }
     }
 
-    IEnumerator UnlockLock()
+    IEnumerator EnterCode()
     {
         Singleton<GameManager>.Instance.Audio.Play("CodeTwo", gameObject, false);
         yield return new WaitForSeconds(3.5f);
-        UnLockLock();
+        UnlockDoor();
     }
 
-    private void UnLockLock()
+    private void UnlockDoor()
     {
         door.Unlock();
         _signalLampMaterial.color = Color.green;

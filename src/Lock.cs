@@ -16,8 +16,8 @@ public class Lock : InteractWithInventoryItem
     public override void Start()
     {
         base.Start();
-        chainBoat.ChainOn += ChainHasntBeenDone;
-        chainDoor.ChainOn += ChainHasntBeenDone;
+        chainBoat.ChainOn += OnChainOn;
+        chainDoor.ChainOn += OnChainOn;
         if (usedList.All(item => item))
         {
             Placement();
@@ -37,7 +37,7 @@ public class Lock : InteractWithInventoryItem
         return false;
     }
 
-    private void ChainHasntBeenDone(object sender, EventArgs e)
+    private void OnChainOn(object sender, EventArgs e)
     {
         _curretnCounter++;
         if (_curretnCounter == _finalCounter)

@@ -13,7 +13,7 @@ public class PatrolState : State<Enemy>
 
     private static PatrolState instance;
     private GameObject[] patrolPoints;
-    PatrolPoint playerOnPoint;
+    PatrolPoint closestPoint;
     private int currentPoint;
     private bool toOrderedPoints;
     private int stepsLeftToTurn;
@@ -51,14 +51,14 @@ public class PatrolState : State<Enemy>
             .OrderBy(point => point.name)
             .ToArray();
 
-        playerOnPoint = GetClosePathPoint(enemy.Position);
+        closestPoint = GetClosePathPoint(enemy.Position);
 
-        currentPoint = playerOnPoint.Index;
+        currentPoint = closestPoint.Index;
         toOrderedPoints = GetRandomBoolValue(true);
         stepsLeftToTurn = Random.Range(2, 4);
         steps = 0;
 
-        enemy.SetDestination(playerOnPoint.Point.transform.position);
+        enemy.SetDestination(closestPoint.Point.transform.position);
     }
 
     public override void UpdateState(Enemy enemy)

@@ -21,14 +21,14 @@ public class Player : MonoBehaviour
 
         private Camera _camera;
 
-        private float _controllerHeight = 0.7f;
-        private Vector3 _controllerCenter = new Vector3(0, 0.46f, 0.18f);
+        private float _controllerSitHeight = 0.7f;
+        private Vector3 _controllerSitCenter = new Vector3(0, 0.46f, 0.18f);
 
-        private float controllerRadius = 0.46f;
+        private float _controllerSitRadius = 0.46f;
 
-        private float _controllerSitHeight = 1.45f;
-        private float _controllerSitRadius = 0.33f;
-        private Vector3 _controllerSitCenter = new Vector3(0, 0.77f, 0.08f);
+        private float _controllerStandHeight = 1.45f;
+        private float _controllerStandRadius = 0.33f;
+        private Vector3 _controllerStandCenter = new Vector3(0, 0.77f, 0.08f);
 
         private float _playerHeight = 1f;
 
@@ -277,9 +277,9 @@ public class Player : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         if (!IsSitting) yield break;
 
-        _controller.height = _controllerHeight;
-        _controller.center = _controllerCenter;
-        _controller.radius = controllerRadius;
+        _controller.height = _controllerSitHeight;
+        _controller.center = _controllerSitCenter;
+        _controller.radius = _controllerSitRadius;
 	}
     
     /// <summary>
@@ -300,13 +300,13 @@ public class Player : MonoBehaviour
 
 	private IEnumerator SetControllerStand()
 	{
-        _controller.height = _controllerSitHeight;
-        _controller.center = new Vector3(_controllerSitCenter.x, _controllerSitCenter.y, _controllerCenter.z);
+        _controller.height = _controllerStandHeight;
+        _controller.center = new Vector3(_controllerStandCenter.x, _controllerStandCenter.y, _controllerSitCenter.z);
 
         yield return new WaitForSeconds(0.25f);
 
-        _controller.radius = _controllerSitRadius;
-        _controller.center = _controllerSitCenter;
+        _controller.radius = _controllerStandRadius;
+        _controller.center = _controllerStandCenter;
 
     }
 
@@ -479,12 +479,12 @@ public class Player : MonoBehaviour
     private IEnumerator MoveRotateOnClown(Enemy enemy, float speed)
     {
         float progress = 0;
-        var enemyPrefab = enemy.GetComponentInChildren<EnemyLook>();
+        var enemyLook = enemy.GetComponentInChildren<EnemyLook>();
         Quaternion currentRotation = this.transform.rotation;
         Quaternion currentRotationXCamera = this._camera.transform.rotation;
         
         var playerDirection = (enemy.Position - this.transform.position).normalized;
-        var playerCameraDirection = (enemyPrefab.transform.position - this._camera.transform.position).normalized;
+        var playerCameraDirection = (enemyLook.transform.position - this._camera.transform.position).normalized;
         
         
         Quaternion lookRotation = Quaternion.LookRotation(playerDirection);

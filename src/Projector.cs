@@ -37,13 +37,13 @@ public class Projector : InteractWithInventoryItem {
         return true;
     }
 
-    private void ShowSlideFromKeyName(string messageName) {
+    private void ShowSlideFromKeyName(string itemName) {
         projectorPlane.SetActive(true);
         _lightProject.enabled = true;
         projectorLens.GetComponent<Renderer>().material = lensLightOn;
         _canUse = false;
         GameManager.Instance.Audio.Play("Projector", gameObject, false);
-        switch (messageName) {
+        switch (itemName) {
             case "SlideArmy":
                 _stripe.SetTexture("_MainTex", FilmArmy);
                 StartCoroutine(ShowText("Slides/SlideArmy"));

@@ -69,9 +69,9 @@ public class ShelterAttackState : State<Enemy>
 
         if (GetRandomChanceAttack() == true)
         {
-            Vector3 deltaDirection = shelter.camShelter.transform.position;
-            deltaDirection = new Vector3(deltaDirection.x, enemy.Position.y, deltaDirection.z);
-            enemy.transform.LookAt(deltaDirection);
+            Vector3 lookTarget = shelter.camShelter.transform.position;
+            lookTarget = new Vector3(lookTarget.x, enemy.Position.y, lookTarget.z);
+            enemy.transform.LookAt(lookTarget);
             shelter.hud.SetActive(false);
             shelter.RotateOnClown(enemy, 0.1f);
 
