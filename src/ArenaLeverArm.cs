@@ -109,7 +109,7 @@ public class ArenaLeverArm : MonoBehaviour, IOperable, IInteractable
         while (t < changeDuration)
         {
             transform.rotation = Quaternion.Slerp(startRot, endRot, t / changeDuration);
-            target.position = Vector3.Slerp(startPos, endPos, t / pressDuration); ;
+            target.position = Vector3.Slerp(startPos, endPos, t / pressDuration);
             t += Time.deltaTime;
             yield return null;
         }

@@ -89,8 +89,7 @@ public class DarknessAttackState : State<Enemy>
 
                 PlayerProgress playerProgress = ProgressManager.Instance.PlayerInfo;
 
-                int lives = playerProgress.TentLives;
-                playerProgress.TentLives = lives - 1;
+                playerProgress.TentLives--;
 
                 if (ProgressManager.Instance.PlayerInfo.TentLives < 0)
                 {

@@ -20,9 +20,7 @@ public class DoorKnock : MonoBehaviour
 
     private void Start()
     {
-        var p = ProgressManager.Instance.PlayerInfo;
-
-        if (p.SawClownInBedroom)
+        if (ProgressManager.Instance.PlayerInfo.SawClownInBedroom)
             return;
         
         doorKnock = GetComponent<AudioSource>();

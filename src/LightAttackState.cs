@@ -66,8 +66,7 @@ public class LightAttackState : State<Enemy>
 
         PlayerProgress playerProgress = ProgressManager.Instance.PlayerInfo;
 
-        int lives = playerProgress.TentLives;
-        playerProgress.TentLives = lives - 1;
+        playerProgress.TentLives--;
 
         Scheduler.Invoke(enemy, () => EndOfAttack(enemy), 0.9f);
     }

@@ -24,11 +24,9 @@ public abstract class LookBase : MonoBehaviour
         }
         _delta = delta;
 
-        Vector3 rotation = Vector3.zero;
-
         _rotationX = _delta.y * GameSettings.Instance.SensitivityVert;
         _rotationY = _delta.x * GameSettings.Instance.SensitivityHor;
-        rotation = new Vector3(_rotationX, _rotationY, 0);
+        Vector3 rotation = new Vector3(_rotationX, _rotationY, 0);
 
         EventManager.Instance.SendEvent(EventNames.Player.ROTATION, new RotationEvent()
         {

@@ -53,7 +53,7 @@ public class MedicineRoom : MonoBehaviour
         StartCoroutine(SetActiveObjects());
         director.Play();
 
-        AnalyticsResult result = Analytics.CustomEvent("Checkpoint", new System.Collections.Generic.Dictionary<string, object>
+        Analytics.CustomEvent("Checkpoint", new System.Collections.Generic.Dictionary<string, object>
         {
             { "name", "MedicineRoom" }
         });

@@ -138,8 +138,7 @@ public class Player : MonoBehaviour
         
         _controller.Move(move);
 
-        Vector3 v = _controller.velocity;
-        v = new Vector3(_controller.velocity.x, 0, _controller.velocity.z);
+        Vector3 v = new Vector3(_controller.velocity.x, 0, _controller.velocity.z);
         horizontalSpeed = v.magnitude;
         ResetDirection();
 

@@ -26,8 +26,7 @@ public class SaveConfirmMenu : MonoBehaviour
             }
             else
             {
-                PlayerProgress playerInfoBack = ProgressManager.Instance.PlayerInfo;
-                playerInfoBack.Saves++;
+                playerInfo.Saves++;
                 StartCoroutine(ShowWindow(errorWindow));
             }
         });
