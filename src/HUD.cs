@@ -42,14 +42,14 @@ public class HUD : MonoBehaviour
     private bool isQuitting;
     private bool isFreezing;
     private bool isAnimate;
-    private bool busyLocked;
+    private bool itemViewSkipped;
     private bool visibleHand;
     private bool visibleHideButton;
     private bool visibleSaveButton;
     private bool visibleChangeButton;
     private bool visibleHighlightItemText;
 
-    private readonly float timeReduceLed = 5f;
+    private readonly float timeShowLives = 5f;
 
     #region MonoBehaviour
 
@@ -198,7 +198,7 @@ public class HUD : MonoBehaviour
         EventManager.Instance.StartListening<InventoryCell>(EventNames.Game.AFTER_TAKE_ITEM, DeleteItem);
         EventManager.Instance.StartListening<bool>(EventNames.Player.FREEZING, IsFreezing);
         EventManager.Instance.StartListening(EventNames.Player.TENT_ATTACK, TentAttack);
-        EventManager.Instance.StartListening(EventNames.Player.DIES, StopTwirl);
+        EventManager.Instance.StartListening(EventNames.Player.DIES, HideBloodAndIce);
         EventManager.Instance.StartListening(EventNames.UIEvents.HIDE_INVENTORY_PANEL, InventoryButton_onSwipe);
         EventManager.Instance.StartListening(EventNames.UIEvents.SHOW_LIVES, ShowLive);
         EventManager.Instance.StartListening(EventNames.UIEvents.UPDATE_INVENTORY, UpdateCells);
@@ -225,7 +225,7 @@ public class HUD : MonoBehaviour
             EventManager.Instance.StopListening<InventoryCell>(EventNames.Game.AFTER_TAKE_ITEM, DeleteItem);
             EventManager.Instance.StopListening<bool>(EventNames.Player.FREEZING, IsFreezing);
             EventManager.Instance.StopListening(EventNames.Player.TENT_ATTACK, TentAttack);
-            EventManager.Instance.StopListening(EventNames.Player.DIES, StopTwirl);
+            EventManager.Instance.StopListening(EventNames.Player.DIES, HideBloodAndIce);
             EventManager.Instance.StopListening(EventNames.UIEvents.HIDE_INVENTORY_PANEL, InventoryButton_onSwipe);
             EventManager.Instance.StopListening(EventNames.UIEvents.SHOW_LIVES, ShowLive);
             EventManager.Instance.StopListening(EventNames.UIEvents.UPDATE_INVENTORY, UpdateCells);
@@ -356,9 +356,9 @@ public class HUD : MonoBehaviour
 
     private void Skip()
     {
-        if (!busyLocked)
+        if (!itemViewSkipped)
         {
-            busyLocked = true;
+            itemViewSkipped = true;
         }
     }
 
@@ -374,12 +374,12 @@ public class HUD : MonoBehaviour
         itemMessage.text = MessageManager.Instance.GetMessageByPhraseName(item.messageOnPickup);
 
         AudioListener.pause = true;
-        busyLocked = false;
+        itemViewSkipped = false;
 
         yield return new WaitForSeconds(.3f);
         Time.timeScale = 0f;
 
-        while (!busyLocked)
+        while (!itemViewSkipped)
         {
             yield return null;
         }
@@ -411,12 +411,12 @@ public class HUD : MonoBehaviour
         itemMessage.text = item.messageOnPickup;
 
         AudioListener.pause = true;
-        busyLocked = false;
+        itemViewSkipped = false;
 
         yield return new WaitForSeconds(.3f);
         Time.timeScale = 0f;
 
-        while (!busyLocked)
+        while (!itemViewSkipped)
         {
             yield return null;
         }
@@ -438,7 +438,7 @@ public class HUD : MonoBehaviour
 
     private void OnClickItemResumeButton()
     {
-        busyLocked = true;
+        itemViewSkipped = true;
     }
 
     private void DeleteItem(InventoryCell item)
@@ -539,7 +539,7 @@ public class HUD : MonoBehaviour
         bloodImage.sprite = bloodSprite;
     }
 
-    private void StopTwirl()
+    private void HideBloodAndIce()
     {
         blood.SetActive(false);
         ice.SetActive(false);
@@ -565,12 +565,12 @@ public class HUD : MonoBehaviour
                 t.gameObject.SetActive(true);
             }
         }
-        StartCoroutine(ReduceLevel());
+        StartCoroutine(FadeLives());
     }
 
-    private IEnumerator ReduceLevel()
+    private IEnumerator FadeLives()
     {
-        yield return new WaitForSeconds(timeReduceLed);
+        yield return new WaitForSeconds(timeShowLives);
         var activeImages = lives.Where(x => x.gameObject.activeSelf).ToArray();
         var oldColor = activeImages.First().color;
 
