@@ -153,15 +153,7 @@ public class LevelManager : ScriptableObject
 
     public void LoadLevelAsync(LevelInfo playerLevel)
     {
-        m_AsyncOperations = new List<AsyncOperation>();
-        m_LevelBeingLoadedAsync = new PlayerLevel(playerLevel, PlayerStartPoint.Respawn);
-        m_CurrentLevelBase = LevelBase.GetLevel(playerLevel);
-        foreach (var scene in m_CurrentLevelBase.Scenes)
-        {
-            var async = SceneManager.LoadSceneAsync(scene.Name, LoadSceneMode.Additive);
-            async.allowSceneActivation = false;
-            m_AsyncOperations.Add(async);
-        }
+        LoadPlayerLevelAsync(new PlayerLevel(playerLevel, PlayerStartPoint.Respawn));
     }
 
     public void AllowLevelAsyncActivation()
